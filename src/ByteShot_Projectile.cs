@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using MyExtensions;
 
 /// <summary>
 /// Behaviour for the projectile clone. It inherits the camera class, so its overrides turn off the

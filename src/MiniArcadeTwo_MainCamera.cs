@@ -29,6 +29,7 @@ public class MiniArcadeTwo_MainCamera : MonoBehaviour {
 	public const string GAMEITEM_FORCESANDTHUGS = "ForcesAndThugs";
 	public const string GAMEITEM_FIGHTERFINGERS = "FighterFingers";
 	public const string GAMEITEM_BYTESHOT = "ByteShot";
+	public const string ASCII_NONE = "";
 	protected GameObject MyGameMessage { get; set; }
 	protected GameObject MyMainCamera { get; set; }
 	protected bool MyFlagStarted{ get; set; }
