@@ -110,10 +110,9 @@ public class LogiconDiaryer_MainCamera : GameTemplate_MainCamera {
                 if(this.MyGameState.Equals(GAMESTATE_PLAYING)) {
                     if(aGameObject.transform.Find("New Text").GetComponent<TextMesh>().text.Trim().Equals(RESERVEDKEY_ENTER)) {
                         // A page greater than zero means at least one item was added since the
-                        // last close. An entry is stored only at page 0, so pressing 5 after items
-                        // discards them and resets the page, while pressing 5 with nothing pending
-                        // stores an empty entry.
-                        if(this.MyCurrentPage <= 0) {
+                        // last close: pressing 5 then stores the pending items as one entry, while
+                        // pressing 5 with nothing pending stores nothing.
+                        if(this.MyCurrentPage > 0) {
                             this.MyArray[this.MyArray.Count] = this.MyList;
                             this.MyList = JSON.Parse("[]") as JSONArray;
                         }
