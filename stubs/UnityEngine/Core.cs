@@ -206,7 +206,7 @@ namespace UnityEngine
         {
             if (name == null) return null;
             string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject go in Host.LiveObjects())
+            foreach (GameObject go in Host.LiveView())
             {
                 if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
                 Transform t = go.m_transform;

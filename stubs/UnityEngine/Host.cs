@@ -81,7 +81,7 @@ namespace UnityEngine
             Action build;
             if (name == null || !s_scenes.TryGetValue(name, out build))
                 throw new ArgumentException("No scene registered under the name '" + name + "'.");
-            foreach (GameObject go in s_objects) MarkDestroyed(go);
+            foreach (GameObject go in s_objects) if (!go.m_asset) MarkDestroyed(go);
             s_objects = new List<GameObject>();
             s_scripts = new List<MonoBehaviour>();
             s_routines = new List<Routine>();
@@ -185,10 +185,16 @@ namespace UnityEngine
         internal static void RegisterObject(GameObject go) { s_objects.Add(go); }
         internal static void RegisterScript(MonoBehaviour mb) { s_scripts.Add(mb); }
 
-        internal static List<GameObject> LiveObjects()
+        internal static bool s_dirty;
+
+        /// <summary>A copy of the live scene objects, in creation order.</summary>
+        internal static List<GameObject> LiveObjects() { return new List<GameObject>(LiveView()); }
+
+        /// <summary>The live list itself, for read-only passes that create and destroy nothing.</summary>
+        internal static List<GameObject> LiveView()
         {
-            s_objects.RemoveAll(o => o.m_destroyed || o.m_asset);
-            return new List<GameObject>(s_objects);
+            if (s_dirty) { s_objects.RemoveAll(o => o.m_destroyed || o.m_asset); s_dirty = false; }
+            return s_objects;
         }
 
         static bool Runs(MonoBehaviour mb)
@@ -373,6 +379,7 @@ namespace UnityEngine
                 if (mb != null) StopRoutines(mb);
             }
             go.m_destroyed = true;
+            s_dirty = true;
         }
 
         static void EndOfFrame()
@@ -397,7 +404,7 @@ namespace UnityEngine
         internal static Button ButtonAt(Vector3 point)
         {
             Button hit = null;
-            foreach (GameObject go in LiveObjects())
+            foreach (GameObject go in LiveView())
             {
                 Button b = go.GetComponent<Button>();
                 if (b != null && b.Hit(point)) hit = b;

@@ -237,7 +237,7 @@ namespace UnityEngine
         internal static List<Collider> ActiveColliders()
         {
             List<Collider> list = new List<Collider>();
-            foreach (GameObject go in Host.LiveObjects())
+            foreach (GameObject go in Host.LiveView())
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.m_components)
@@ -255,34 +255,45 @@ namespace UnityEngine
         /// <summary>One physics step: move the bodies, push dynamic bodies out of static boxes, report new contacts.</summary>
         internal static void Step(float dt)
         {
-            foreach (GameObject go in Host.LiveObjects())
+            foreach (GameObject go in Host.LiveView())
             {
                 if (!go.activeInHierarchy) continue;
                 Rigidbody rb = go.GetComponent<Rigidbody>();
                 if (rb != null) rb.Integrate(dt);
             }
             List<Collider> cols = ActiveColliders();
+            int count = cols.Count;
+            Box[] boxes = new Box[count];
+            Rigidbody[] bodies = new Rigidbody[count];
+            float[] radii = new float[count];
+            for (int i = 0; i < count; i++)
+            {
+                boxes[i] = cols[i].WorldBox();
+                bodies[i] = cols[i].gameObject.GetComponent<Rigidbody>();
+                radii[i] = boxes[i].h.Length;
+            }
             HashSet<long> now = new HashSet<long>();
             List<Contact> begun = new List<Contact>();
-            for (int i = 0; i < cols.Count; i++)
+            for (int i = 0; i < count; i++)
             {
-                for (int j = i + 1; j < cols.Count; j++)
+                for (int j = i + 1; j < count; j++)
                 {
                     Collider a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject) continue;
-                    Rigidbody ra = a.gameObject.GetComponent<Rigidbody>(), rbb = b.gameObject.GetComponent<Rigidbody>();
+                    Rigidbody ra = bodies[i], rbb = bodies[j];
                     if (ra == null && rbb == null) continue;
+                    if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
+                    if (Vector3.Sub(boxes[i].c, boxes[j].c).Length > radii[i] + radii[j] + 2 * Eps) continue;
                     Vector3 n; float depth;
-                    if (!Overlap(a.WorldBox(), b.WorldBox(), out n, out depth)) continue;
+                    if (!Overlap(boxes[i], boxes[j], out n, out depth)) continue;
                     if (!a.m_isTrigger && !b.m_isTrigger)
                     {
-                        if (ra != null && !ra.isKinematic && rbb == null) PushOut(ra, n, depth);
-                        else if (rbb != null && !rbb.isKinematic && ra == null) PushOut(rbb, Vector3.Sub(Vector3.zero, n), depth);
+                        if (ra != null && !ra.isKinematic && rbb == null) { PushOut(ra, n, depth); Refresh(cols, boxes, radii, ra.gameObject); }
+                        else if (rbb != null && !rbb.isKinematic && ra == null) { PushOut(rbb, Vector3.Sub(Vector3.zero, n), depth); Refresh(cols, boxes, radii, rbb.gameObject); }
                     }
                     long key = ((long)Math.Min(a.m_id, b.m_id) << 32) | (uint)Math.Max(a.m_id, b.m_id);
                     now.Add(key);
                     if (!s_touching.Contains(key))
-                        begun.Add(new Contact { a = a, b = b, normal = n, point = Vector3.Mul(Vector3.Add(a.WorldBox().c, b.WorldBox().c), 0.5f) });
+                        begun.Add(new Contact { a = a, b = b, normal = n, point = Vector3.Mul(Vector3.Add(boxes[i].c, boxes[j].c), 0.5f) });
                 }
             }
             s_touching = now;
@@ -299,6 +310,12 @@ namespace UnityEngine
                     Host.SendMessageTo(c.b.gameObject, "OnCollisionEnter", new Collision { m_collider = c.a, m_contacts = new[] { new ContactPoint { m_normal = Vector3.Sub(Vector3.zero, c.normal), m_point = c.point } } });
                 }
             }
+        }
+
+        static void Refresh(List<Collider> cols, Box[] boxes, float[] radii, GameObject moved)
+        {
+            for (int k = 0; k < cols.Count; k++)
+                if (ReferenceEquals(cols[k].gameObject, moved)) { boxes[k] = cols[k].WorldBox(); radii[k] = boxes[k].h.Length; }
         }
 
         /// <summary>Moves the body out along n (pointing towards it) and removes its velocity into the other box.</summary>

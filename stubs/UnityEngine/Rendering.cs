@@ -30,7 +30,7 @@ namespace UnityEngine
             get
             {
                 Camera first = null;
-                foreach (GameObject go in Host.LiveObjects())
+                foreach (GameObject go in Host.LiveView())
                 {
                     if (!go.activeInHierarchy) continue;
                     Camera c = go.GetComponent<Camera>();

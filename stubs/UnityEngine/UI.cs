@@ -140,7 +140,7 @@ namespace UnityEngine.EventSystems
         {
             get
             {
-                foreach (GameObject go in Host.LiveObjects())
+                foreach (GameObject go in Host.LiveView())
                 {
                     if (!go.activeInHierarchy) continue;
                     EventSystem e = go.GetComponent<EventSystem>();
