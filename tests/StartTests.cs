@@ -21,7 +21,7 @@ public class StartTests {
             .OrderByDescending(button => button.gameObject.GetComponent<RectTransform>().position.y)
             .ToList();
         Assert.Equal(new[] { "ABACUS LADDER", "AFLIP", "BYTE SHOT", "INZOMBIA", "OPEN SESAME", "PEEP AND SHOOT", "TAPPING APE" },
-            buttons.Select(button => button.transform.Find("Text").gameObject.GetComponent<Text>().text));
+            buttons.Select(button => button.gameObject.transform.Find("Text").gameObject.GetComponent<Text>().text));
         TestHost.TapButton("AFLIP");
         Host.Frame();
         Assert.Equal("scene_aflip", Application.loadedLevelName);
