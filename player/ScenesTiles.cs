@@ -46,13 +46,14 @@ public static partial class Scenes {
         GameObject stage = GameObject.Find(module + " Layer Stage");
         GameObject platform = Primitive(PrimitiveType.Quad, module + " Platform", stage, Vector3.zero, Vector3.one);
         Object.DestroyImmediate(platform.GetComponent<BoxCollider>());
-        GameObject sensor = Primitive(PrimitiveType.Quad, module + " Unit Sensor", stage, Vector3.zero, Vector3.one);
+        GameObject sensor = Primitive(PrimitiveType.Quad, module + " Unit Sensor", stage, new Vector3(0, 0, 1), Vector3.one);
         sensor.GetComponent<Renderer>().enabled = false;
         return sensor;
     }
 
     /// <summary>
-    /// A text under a parent at a local position, with the renderer that shows it.
+    /// A text under a parent at a local position, with the renderer that shows it in a text
+    /// material of its own.
     /// </summary>
     static GameObject TilesText(string name, GameObject parent, Vector3 localPosition, string text) {
         GameObject item = new GameObject(name);
@@ -60,7 +61,7 @@ public static partial class Scenes {
         item.transform.localPosition = localPosition;
         item.transform.localScale = Vector3.one;
         item.AddComponent<TextMesh>().text = text;
-        item.AddComponent<Renderer>();
+        item.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("GUI/Text Shader"));
         return item;
     }
 

@@ -130,8 +130,8 @@ public class TilesTests {
         Assert.Equal(121, cards.Count);
         GameObject zero = cards.Single(card => label(card) == "0");
         foreach (GameObject card in cards) {
-            Vector3 offset = card.transform.position - zero.transform.position;
-            int steps = (int)Math.Round((Math.Abs(offset.x) + Math.Abs(offset.y)) * 11 / 10);
+            Vector3 at = card.transform.position;
+            int steps = (int)Math.Round((Math.Abs(at.x - zero.transform.position.x) + Math.Abs(at.y - zero.transform.position.y)) * 11 / 10);
             float shade = steps == 0 ? 1 : steps <= 5 ? 1 - (steps - 1) / 5.5f : 0;
             Assert.Equal(steps <= 5 ? "" + steps : "#", label(card));
             Assert.Equal(shade, card.transform.Find("Aflip Unit Card/New Text").GetComponent<Renderer>().material.color.r, 3);
