@@ -39,8 +39,9 @@ public static partial class Scenes {
 
     /// <summary>
     /// The platform, a flat square in the stage layer (the script scales it to 10 x 10), and the
-    /// template sensor at its centre: a flat tile with the collider taps are cast against, its
-    /// renderer off so that only the clones show.
+    /// template sensor centred one unit behind it (the script puts its clones one unit in front):
+    /// a flat tile with the collider taps are cast against, its renderer off so that only the
+    /// clones show.
     /// </summary>
     static GameObject TilesSensor(string module) {
         GameObject stage = GameObject.Find(module + " Layer Stage");
