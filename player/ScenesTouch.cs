@@ -21,8 +21,9 @@ public static partial class Scenes {
     /// <summary>
     /// Fighter Fingers: the platform on the stage (the script sizes it 10 x 10 and clones the
     /// board's 3 x 3 cells onto it); the unit sensor template at the platform's centre, behind it,
-    /// with its hidden renderer, its collider (the pointer's trigger meets the steelyard's copies)
-    /// and the card (raycast by taps) holding the digit's text; and on the indicator layer, in
+    /// with its hidden renderer, its collider (the pointer's trigger meets the steelyard's copies;
+    /// half as wide as a digit, so that the pointer, put between 4 and 5, starts on none) and the
+    /// card (raycast by taps) holding the digit's text; and on the indicator layer, in
     /// front of the board, the steelyard (10 x 2, its top half the row of digits the script lays
     /// along it) and the pointer under the digits, a trigger with a kinematic Rigidbody.
     /// </summary>
@@ -31,6 +32,7 @@ public static partial class Scenes {
         TouchGamesBare(Primitive(PrimitiveType.Quad, "FighterFingers Platform", stage, Vector3.zero, Vector3.one));
         GameObject sensor = Primitive(PrimitiveType.Quad, "FighterFingers Unit Sensor", stage, new Vector3(0, 0, 0.5f), Vector3.one);
         sensor.GetComponent<Renderer>().enabled = false;
+        sensor.GetComponent<BoxCollider>().size = new Vector3(0.5f, 1, 0);
         GameObject card = Primitive(PrimitiveType.Quad, "FighterFingers Unit Card", sensor, new Vector3(0, 0, -0.01f), new Vector3(0.9f, 0.9f, 1));
         TouchGamesBare(Primitive(PrimitiveType.Quad, "New Text", card, new Vector3(0, 0, -0.01f), Vector3.one)).AddComponent<TextMesh>();
 
@@ -38,6 +40,7 @@ public static partial class Scenes {
         indicator.transform.position = new Vector3(0, 0, -2);
         TouchGamesBare(Primitive(PrimitiveType.Quad, "FighterFingers Steelyard", indicator, new Vector3(0, -1, 0), new Vector3(10, 2, 1)));
         GameObject pointer = Primitive(PrimitiveType.Cube, "FighterFingers Pointer", indicator, new Vector3(0, -1, 0), new Vector3(0.2f, 1.2f, 1));
+        pointer.GetComponent<BoxCollider>().isTrigger = true;
         Rigidbody body = pointer.AddComponent<Rigidbody>();
         body.isKinematic = true;
         body.useGravity = false;
@@ -68,16 +71,17 @@ public static partial class Scenes {
     }
 
     /// <summary>
-    /// The model seen from above: an Animator on the root and the chain body, neck, head and nose
-    /// (towards the top of the screen), each with a renderer and a mesh filter.
+    /// The model seen from above: an Animator on the root and the chain body, neck, head and nose,
+    /// each with a renderer and a mesh filter. It faces the bottom of the screen, so that the
+    /// script's turn for Right (z up, anticlockwise on screen) turns its nose to the right.
     /// </summary>
     static GameObject TrashDashModelPrefab() {
         GameObject model = new GameObject("ModelDash Prefab");
         model.AddComponent<Animator>();
         GameObject body = TouchGamesBare(Primitive(PrimitiveType.Cube, "Model Body", model, Vector3.zero, Vector3.one));
-        GameObject neck = TouchGamesBare(Primitive(PrimitiveType.Cube, "Model Neck", body, new Vector3(0, 0.6f, 0), new Vector3(0.3f, 0.3f, 0.3f)));
-        GameObject head = TouchGamesBare(Primitive(PrimitiveType.Sphere, "Model Head", neck, new Vector3(0, 1.5f, 0), new Vector3(2, 2, 2)));
-        TouchGamesBare(Primitive(PrimitiveType.Sphere, "Model Nose", head, new Vector3(0, 0.6f, 0), new Vector3(0.4f, 0.4f, 0.4f)));
+        GameObject neck = TouchGamesBare(Primitive(PrimitiveType.Cube, "Model Neck", body, new Vector3(0, -0.6f, 0), new Vector3(0.3f, 0.3f, 0.3f)));
+        GameObject head = TouchGamesBare(Primitive(PrimitiveType.Sphere, "Model Head", neck, new Vector3(0, -1.5f, 0), new Vector3(2, 2, 2)));
+        TouchGamesBare(Primitive(PrimitiveType.Sphere, "Model Nose", head, new Vector3(0, -0.6f, 0), new Vector3(0.4f, 0.4f, 0.4f)));
         return model;
     }
 

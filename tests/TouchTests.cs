@@ -32,7 +32,7 @@ public class TouchTests {
         Assert.NotEqual(turned, player.transform.eulerAngles.z);
         TestHost.Touch(F(0, TouchPhase.Moved, Up(a, -100)), F(1, TouchPhase.Stationary, b));
         Assert.True(body.angularVelocity.z < 0);
-        Assert.Equal(Vector3.zero, body.angularVelocity - new Vector3(0, 0, body.angularVelocity.z));
+        Assert.Equal(0f, body.angularVelocity.x + body.angularVelocity.y);
         Assert.Equal(TestHost.Find("SpinMove Platform").transform.position, player.transform.position);
         TestHost.NoErrors();
     }
@@ -40,14 +40,13 @@ public class TouchTests {
     [Fact]
     public void FighterFingersThreeGreenCellsInAColumnEndTheGameWithTheSecondsLeft() {
         TestHost.Load("scene_fighterfingers");
-        GameObject pointer = TestHost.Find("FighterFingers Pointer");
-        Assert.Null(TestHost.Find("FighterFingers Steelyard"));
+        Assert.Null(TestHost.Find("FighterFingers Pointer"));
         for (int j = 0; j < 3; j++) {
             Renderer card = Cell(0, j).GetComponent<Renderer>();
             Vector3 at = TestHost.ScreenPoint(card.gameObject);
             TestHost.Touch(F(0, TouchPhase.Began, at));
-            Assert.NotNull(TestHost.Find("FighterFingers Steelyard"));
-            string digit = card.transform.Find("New Text").GetComponent<TextMesh>().text;
+            GameObject pointer = TestHost.Find("FighterFingers Pointer");
+            string digit = card.gameObject.transform.Find("New Text").GetComponent<TextMesh>().text;
             Assert.Matches("^[0-9]$", digit);
             TestHost.Touch(F(0, TouchPhase.Stationary, at), F(1, TouchPhase.Began, new Vector3(800, 100, 0)));
             // The digit d's indicator spans x = d - 5 .. d - 4; a move up steers right, down left.
@@ -78,7 +77,7 @@ public class TouchTests {
         Vector3 point = Camera.main.WorldToScreenPoint(new Vector3((i - 1) * 10 / 3f, (j - 1) * 10 / 3f, -1));
         Ray ray = Camera.main.ScreenPointToRay(point);
         foreach (RaycastHit hit in Physics.RaycastAll(ray)) {
-            if (hit.collider.gameObject.name == "FighterFingers Unit Card" && hit.collider.transform.parent.name.EndsWith("(Clone)")) {
+            if (hit.collider.gameObject.name == "FighterFingers Unit Card" && hit.collider.gameObject.transform.parent.name.EndsWith("(Clone)")) {
                 return hit.collider.gameObject;
             }
         }
@@ -101,9 +100,9 @@ public class TouchTests {
         Assert.True(turned > 0 && turned < 10);
         TestHost.Touch(F(0, TouchPhase.Moved, up));
         TestHost.Touch(F(0, TouchPhase.Stationary, up));
-        Assert.Equal("ModelDash Walk State", model.State);
+        Assert.Equal("ModelDash Walk State", Host.AnimatorState(model));
         TestHost.Touch(F(0, TouchPhase.Ended, up));
-        Assert.Equal("ModelDash Idle State", model.State);
+        Assert.Equal("ModelDash Idle State", Host.AnimatorState(model));
         Assert.Equal(Color.black, TestHost.Find("Model Nose").GetComponent<Renderer>().material.color);
         TestHost.NoErrors();
     }

@@ -170,6 +170,9 @@ namespace UnityEngine
         /// <summary>Game time in seconds.</summary>
         public static float Time { get { return (float)(s_frame / 60.0); } }
 
+        /// <summary>The state an Animator was last asked to play (null before any).</summary>
+        public static string AnimatorState(Animator animator) { return animator.m_state; }
+
         /// <summary>Every live scene object, active or not.</summary>
         public static List<GameObject> Objects { get { return LiveObjects(); } }
 
