@@ -45,20 +45,10 @@ public class TouchTests {
             Renderer card = Cell(0, j).GetComponent<Renderer>();
             Vector3 at = TestHost.ScreenPoint(card.gameObject);
             TestHost.Touch(F(0, TouchPhase.Began, at));
-            GameObject pointer = TestHost.Find("FighterFingers Pointer");
             string digit = card.gameObject.transform.Find("New Text").GetComponent<TextMesh>().text;
             Assert.Matches("^[0-9]$", digit);
-            TestHost.Touch(F(0, TouchPhase.Stationary, at), F(1, TouchPhase.Began, new Vector3(800, 100, 0)));
-            // The digit d's indicator spans x = d - 5 .. d - 4; a move up steers right, down left.
-            float right = pointer.transform.position.x < int.Parse(digit) - 4.5f ? 1 : -1;
-            for (int leg = 0; leg < 3 && !card.material.color.Equals(Color.green); leg++, right = -right) {
-                TestHost.Touch(F(0, TouchPhase.Moved, Up(at, 20 * right)), F(1, TouchPhase.Stationary, new Vector3(800, 100, 0)));
-                for (int frame = 0; frame < 70 && !card.material.color.Equals(Color.green); frame++) {
-                    Host.Frame();
-                }
-            }
+            FighterFingersSteer(at, int.Parse(digit) - 4.5f, 3, () => card.material.color.Equals(Color.green));
             Assert.Equal(Color.green, card.material.color);
-            TestHost.Touch(F(0, TouchPhase.Ended, at), F(1, TouchPhase.Ended, new Vector3(800, 100, 0)));
         }
         string message = TestHost.Message("FighterFingers");
         Assert.Contains("GAME ENDED.", message);
@@ -68,6 +58,48 @@ public class TouchTests {
         Assert.Contains("SCORE : " + left + "\n", message);
         Assert.Equal(Color.black, Cell(1, 0).GetComponent<Renderer>().material.color);
         TestHost.NoErrors();
+    }
+
+    [Fact]
+    public void FighterFingersOnlyTheCellLastTappedHoldsTheDigitAndTheRoundTimesOut() {
+        TestHost.Load("scene_fighterfingers");
+        GameObject first = Cell(2, 2), last = Cell(1, 0);
+        TestHost.Touch(F(0, TouchPhase.Began, TestHost.ScreenPoint(first)));
+        TestHost.Touch(F(0, TouchPhase.Ended, TestHost.ScreenPoint(first)));
+        Vector3 at = TestHost.ScreenPoint(last);
+        TestHost.Touch(F(0, TouchPhase.Began, at));
+        Assert.Equal("", first.transform.Find("New Text").GetComponent<TextMesh>().text);
+        Assert.Matches("^[0-9]$", last.transform.Find("New Text").GetComponent<TextMesh>().text);
+        // A sweep to one end and back enters every digit.
+        FighterFingersSteer(at, -5, 1, () => false);
+        FighterFingersSteer(at, 5, 1, () => false);
+        Assert.Equal(Color.green, last.GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.black, first.GetComponent<Renderer>().material.color);
+        Assert.DoesNotContain("GAME ENDED.", TestHost.Message("FighterFingers"));
+        Host.Run(10);
+        Assert.Equal("TIMER : 0\nSCORE : 0\n\nGAME ENDED.\nTAP RELOAD.\n", TestHost.Message("FighterFingers"));
+        Assert.Null(TestHost.Find("FighterFingers Pointer"));
+        TestHost.Touch(F(0, TouchPhase.Began, TestHost.ScreenPoint(first)));
+        Assert.Equal("", first.transform.Find("New Text").GetComponent<TextMesh>().text);
+        TestHost.NoErrors();
+    }
+
+    /// <summary>
+    /// Holds the first finger at a cell and a second one, and moves the first to steer the pointer
+    /// towards x (a move up steers right, down left; the digit d spans x = d - 5 .. d - 4), then
+    /// back and on again, until done or the legs (a board's width each) are over; then lifts both.
+    /// </summary>
+    static void FighterFingersSteer(Vector3 at, float x, int legs, System.Func<bool> done) {
+        Vector3 other = new Vector3(800, 100, 0);
+        TestHost.Touch(F(0, TouchPhase.Stationary, at), F(1, TouchPhase.Began, other));
+        float right = TestHost.Find("FighterFingers Pointer").transform.position.x < x ? 1 : -1;
+        for (int leg = 0; leg < legs && !done(); leg++, right = -right) {
+            TestHost.Touch(F(0, TouchPhase.Moved, Up(at, 20 * right)), F(1, TouchPhase.Stationary, other));
+            for (int frame = 0; frame < 70 && !done(); frame++) {
+                Host.Frame();
+            }
+        }
+        TestHost.Touch(F(0, TouchPhase.Ended, at), F(1, TouchPhase.Ended, other));
     }
 
     /// <summary>
@@ -104,6 +136,31 @@ public class TouchTests {
         TestHost.Touch(F(0, TouchPhase.Ended, up));
         Assert.Equal("ModelDash Idle State", Host.AnimatorState(model));
         Assert.Equal(Color.black, TestHost.Find("Model Nose").GetComponent<Renderer>().material.color);
+        TestHost.NoErrors();
+    }
+
+    [Fact]
+    public void TrashDashFingersOffTheArrowsDoNothingTwoArrowsActTogetherAndALiftAwayKeepsTheWalk() {
+        TestHost.Load("scene_trashdash");
+        GameObject player = TestHost.Find("TrashDash Player");
+        Animator model = player.transform.GetChild(0).GetComponent<Animator>();
+        Vector3 left = TestHost.ScreenPoint(TestHost.Find("Controller Left"));
+        Vector3 up = TestHost.ScreenPoint(TestHost.Find("Controller Up"));
+        Vector3 away = TestHost.ScreenPoint(player);
+        TestHost.Touch(F(0, TouchPhase.Began, away));
+        TestHost.Touch(F(0, TouchPhase.Stationary, away));
+        TestHost.Touch(F(0, TouchPhase.Ended, away));
+        Assert.Equal(0f, player.transform.eulerAngles.z);
+        Assert.Null(Host.AnimatorState(model));
+        TestHost.Touch(F(0, TouchPhase.Began, left), F(1, TouchPhase.Began, up));
+        for (int i = 0; i < 3; i++) {
+            TestHost.Touch(F(0, TouchPhase.Stationary, left), F(1, TouchPhase.Stationary, up));
+        }
+        Assert.True(player.transform.eulerAngles.z > 350);
+        Assert.Equal("ModelDash Walk State", Host.AnimatorState(model));
+        TestHost.Touch(F(0, TouchPhase.Ended, left), F(1, TouchPhase.Ended, away));
+        Host.Run(0.5f);
+        Assert.Equal("ModelDash Walk State", Host.AnimatorState(model));
         TestHost.NoErrors();
     }
 }
