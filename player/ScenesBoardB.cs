@@ -102,13 +102,13 @@ public static partial class Scenes {
     }
 
     /// <summary>
-    /// An empty text (TextMesh and renderer) under a parent.
+    /// An empty text under a parent: a TextMesh and its renderer with a font material.
     /// </summary>
     static GameObject ForcesAndThugsText(string name, GameObject parent, Vector3 localPosition) {
         GameObject item = new GameObject(name);
         item.transform.SetParent(parent.transform);
         item.transform.localPosition = localPosition;
-        item.AddComponent<Renderer>();
+        item.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("GUI/Text Shader"));
         item.AddComponent<TextMesh>();
         return item;
     }
