@@ -61,13 +61,13 @@ public static partial class Scenes {
     }
 
     /// <summary>
-    /// A text (TextMesh and renderer) under a parent.
+    /// A text under a parent: a TextMesh and its renderer with a font material.
     /// </summary>
     static GameObject OddlessEvenmoreText(string name, GameObject parent, Vector3 localPosition, string text) {
         GameObject item = new GameObject(name);
         item.transform.SetParent(parent.transform);
         item.transform.localPosition = localPosition;
-        item.AddComponent<Renderer>();
+        item.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("GUI/Text Shader"));
         item.AddComponent<TextMesh>().text = text;
         return item;
     }
