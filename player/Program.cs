@@ -44,7 +44,7 @@ public static class Program {
                         Host.SetMouse(mouse.x, mouse.y, true);
                         Host.Frame();
                         Host.SetMouse(mouse.x, mouse.y, false);
-                        Step(output, ref scene, () => Host.Frame());
+                        Step(output, ref scene, Release);
                         break;
                     case "down":
                     case "move":
@@ -54,7 +54,7 @@ public static class Program {
                         break;
                     case "up":
                         Host.SetMouse(mouse.x, mouse.y, false);
-                        Step(output, ref scene, () => Host.Frame());
+                        Step(output, ref scene, Release);
                         break;
                     case "touch":
                         List<Touch> touches = new List<Touch>();
@@ -85,6 +85,14 @@ public static class Program {
                 output.WriteLine(Help);
             }
         }
+    }
+
+    /// <summary>
+    /// The frame of a release, then one more, so that the message shows what a button click did.
+    /// </summary>
+    static void Release() {
+        Host.Frame();
+        Host.Frame();
     }
 
     static float Number(string word) {
