@@ -12,9 +12,9 @@ public static partial class Scenes {
     /// by the script.
     /// </summary>
     static partial void BuildCueSport(GameObject camera) {
-        Vector3 centre = camera.transform.position + new Vector3(0, -5, 0);
+        Vector3 eye = camera.transform.position;
+        Vector3 centre = new Vector3(eye.x, eye.y - 5, eye.z);
         GameObject table = Primitive(PrimitiveType.Quad, "CueSport Platform", null, centre, Vector3.one);
-        table.transform.eulerAngles = new Vector3(90, 0, 0);
         int index = 1;
         foreach (float x in new float[] { -0.5f, 0.5f }) {
             foreach (float y in new float[] { -0.5f, 0.5f }) {
@@ -24,8 +24,10 @@ public static partial class Scenes {
                 index++;
             }
         }
-        Primitive(PrimitiveType.Sphere, "CueSport Target", null, centre + new Vector3(-7, 0.25f, 3), new Vector3(0.5f, 0.5f, 0.5f));
-        GameObject cue = Primitive(PrimitiveType.Cube, "CueSport Player", null, centre + new Vector3(-7, 0.25f, -2), Vector3.one);
+        // Turned after the pockets are added, so that they turn with it and lie flat in its plane.
+        table.transform.eulerAngles = new Vector3(90, 0, 0);
+        Primitive(PrimitiveType.Sphere, "CueSport Target", null, new Vector3(centre.x - 7, centre.y + 0.25f, centre.z + 3), new Vector3(0.5f, 0.5f, 0.5f));
+        GameObject cue = Primitive(PrimitiveType.Cube, "CueSport Player", null, new Vector3(centre.x - 7, centre.y + 0.25f, centre.z - 2), Vector3.one);
         cue.transform.eulerAngles = new Vector3(90, 0, 0);
         new GameObject("CueSport Game Camera").AddComponent<Camera>();
     }
@@ -42,8 +44,7 @@ public static partial class Scenes {
         Vector3 below = new Vector3(0, -2.5f, -20);
         GameObject field = Primitive(PrimitiveType.Quad, "FourSeasons Platform", stage, below, Vector3.one);
         field.transform.localEulerAngles = new Vector3(90, 0, 0);
-        GameObject disc = Primitive(PrimitiveType.Cube, "FourSeasons Disc", stage, below + new Vector3(-7, -0.5f, 0), Vector3.one);
-        disc.transform.localEulerAngles = new Vector3(0, 180, 0);
+        GameObject disc = Primitive(PrimitiveType.Cube, "FourSeasons Disc", stage, new Vector3(below.x - 7, below.y - 0.5f, below.z), Vector3.one);
         Object.DestroyImmediate(disc.GetComponent<BoxCollider>());
         string[] seasons = { "Spring", "Summer", "Autumn", "Winter" };
         for (int i = 0; i < seasons.Length; i++) {
@@ -53,16 +54,18 @@ public static partial class Scenes {
             GameObject quarter = Primitive(PrimitiveType.Cube, "FourSeasons Disc " + seasons[i], disc, new Vector3(0.25f * (float)System.Math.Sin(angle), 0.55f, 0.25f * (float)System.Math.Cos(angle)), new Vector3(0.45f, 0.1f, 0.45f));
             Object.DestroyImmediate(quarter.GetComponent<BoxCollider>());
         }
-        Vector3 side = camera.transform.position + new Vector3(7, -2.25f, 0);
-        Primitive(PrimitiveType.Sphere, "FourSeasons Projectile", null, side + new Vector3(0, 0, -3), new Vector3(0.5f, 0.5f, 0.5f));
+        disc.transform.localEulerAngles = new Vector3(0, 180, 0);
+        Vector3 eye = camera.transform.position;
+        Vector3 side = new Vector3(eye.x + 7, eye.y - 2.25f, eye.z);
+        Primitive(PrimitiveType.Sphere, "FourSeasons Projectile", null, new Vector3(side.x, side.y, side.z - 3), new Vector3(0.5f, 0.5f, 0.5f));
         GameObject bird = new GameObject("FourSeasons Bird");
-        bird.transform.position = side + new Vector3(0, 0, 3);
-        // Lying with its back to the camera and its head (local -y) to the top of the screen, as
-        // the script turns it while it flies.
-        bird.transform.eulerAngles = new Vector3(270, 0, 0);
+        bird.transform.position = new Vector3(side.x, side.y, side.z + 3);
         Primitive(PrimitiveType.Cube, "FourSeasons Bird Body", bird, Vector3.zero, new Vector3(0.5f, 0.8f, 0.3f));
         Primitive(PrimitiveType.Cube, "FourSeasons Bird Head", bird, new Vector3(0, -0.55f, 0), new Vector3(0.3f, 0.3f, 0.3f));
         Primitive(PrimitiveType.Cube, "FourSeasons Bird Wing Left", bird, new Vector3(-0.55f, 0.1f, 0), new Vector3(0.6f, 0.3f, 0.1f));
         Primitive(PrimitiveType.Cube, "FourSeasons Bird Wing Right", bird, new Vector3(0.55f, 0.1f, 0), new Vector3(0.6f, 0.3f, 0.1f));
+        // Lying with its back to the camera and its head (local -y) ahead, as the script turns it
+        // while it flies.
+        bird.transform.eulerAngles = new Vector3(270, 0, 0);
     }
 }
