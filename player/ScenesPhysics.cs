@@ -28,6 +28,7 @@ public static partial class Scenes {
         table.transform.eulerAngles = new Vector3(90, 0, 0);
         Primitive(PrimitiveType.Sphere, "CueSport Target", null, new Vector3(centre.x - 7, centre.y + 0.25f, centre.z + 3), new Vector3(0.5f, 0.5f, 0.5f));
         GameObject cue = Primitive(PrimitiveType.Cube, "CueSport Player", null, new Vector3(centre.x - 7, centre.y + 0.25f, centre.z - 2), Vector3.one);
+        // Lying along z, as it lies behind the ball when the script places it there.
         cue.transform.eulerAngles = new Vector3(90, 0, 0);
         new GameObject("CueSport Game Camera").AddComponent<Camera>();
     }
@@ -41,7 +42,10 @@ public static partial class Scenes {
     /// </summary>
     static partial void BuildFourSeasons(GameObject camera) {
         GameObject stage = GameObject.Find("FourSeasons Layer Stage");
-        Vector3 below = new Vector3(0, -2.5f, -20);
+        Vector3 eye = camera.transform.position;
+        // Local to the stage, which the script moves 20 ahead of the camera along z: this is 2.5
+        // below the camera.
+        Vector3 below = new Vector3(eye.x, eye.y - 2.5f, -20);
         GameObject field = Primitive(PrimitiveType.Quad, "FourSeasons Platform", stage, below, Vector3.one);
         field.transform.localEulerAngles = new Vector3(90, 0, 0);
         GameObject disc = Primitive(PrimitiveType.Cube, "FourSeasons Disc", stage, new Vector3(below.x - 7, below.y - 0.5f, below.z), Vector3.one);
@@ -55,7 +59,6 @@ public static partial class Scenes {
             Object.DestroyImmediate(quarter.GetComponent<BoxCollider>());
         }
         disc.transform.localEulerAngles = new Vector3(0, 180, 0);
-        Vector3 eye = camera.transform.position;
         Vector3 side = new Vector3(eye.x + 7, eye.y - 2.25f, eye.z);
         Primitive(PrimitiveType.Sphere, "FourSeasons Projectile", null, new Vector3(side.x, side.y, side.z - 3), new Vector3(0.5f, 0.5f, 0.5f));
         GameObject bird = new GameObject("FourSeasons Bird");
