@@ -272,19 +272,23 @@ namespace UnityEngine
             set { m_localRotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
+        /// <summary>The parent whose pose this one follows: a UI object under a non-UI parent is an
+        /// overlay canvas, placed in screen pixels whatever its parent does.</summary>
+        internal virtual Transform Pose { get { return m_parent; } }
+
         public Vector3 position
         {
-            get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
-            set { m_localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+            get { return Pose == null ? m_localPosition : Pose.TransformPoint(m_localPosition); }
+            set { m_localPosition = Pose == null ? value : Pose.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return m_parent == null ? m_localRotation : Quaternion.Normalize(Quaternion.Mul(m_parent.rotation, m_localRotation)); }
+            get { return Pose == null ? m_localRotation : Quaternion.Normalize(Quaternion.Mul(Pose.rotation, m_localRotation)); }
             set
             {
                 Quaternion v = Quaternion.Normalize(value);
-                m_localRotation = m_parent == null ? v : Quaternion.Normalize(Quaternion.Mul(Quaternion.Inverse(m_parent.rotation), v));
+                m_localRotation = Pose == null ? v : Quaternion.Normalize(Quaternion.Mul(Quaternion.Inverse(Pose.rotation), v));
             }
         }
 
@@ -296,18 +300,18 @@ namespace UnityEngine
 
         internal Vector3 lossyScale
         {
-            get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
+            get { return Pose == null ? m_localScale : Vector3.Scale(Pose.lossyScale, m_localScale); }
         }
 
         internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 q = Vector3.Add(Quaternion.Rotate(m_localRotation, Vector3.Scale(m_localScale, p)), m_localPosition);
-            return m_parent == null ? q : m_parent.TransformPoint(q);
+            return Pose == null ? q : Pose.TransformPoint(q);
         }
 
         internal Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 q = m_parent == null ? p : m_parent.InverseTransformPoint(p);
+            Vector3 q = Pose == null ? p : Pose.InverseTransformPoint(p);
             q = Quaternion.Rotate(Quaternion.Inverse(m_localRotation), Vector3.Sub(q, m_localPosition));
             return new Vector3(Div(q.x, m_localScale.x), Div(q.y, m_localScale.y), Div(q.z, m_localScale.z));
         }
@@ -336,10 +340,10 @@ namespace UnityEngine
             if (p != null) p.m_children.Add(this);
             position = pos;
             rotation = rot;
-            if (p == null) m_localScale = scale;
+            if (Pose == null) m_localScale = scale;
             else
             {
-                Vector3 ps = p.lossyScale;
+                Vector3 ps = Pose.lossyScale;
                 m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
         }
@@ -401,6 +405,8 @@ namespace UnityEngine
         Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 
         internal RectTransform() { }
+
+        internal override Transform Pose { get { return m_parent as RectTransform; } }
 
         public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
         public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
