@@ -7,7 +7,8 @@ public static partial class Scenes {
     /// <summary>
     /// Cue Sport: the script turns the camera to look straight down, so the table is a flat quad
     /// lying below the camera (the script scales it to 10 x 10). The pockets are triggers named
-    /// "CueSport Platform Pocket ..." under the table at its corners, so the script's scaling places
+    /// "CueSport Platform Pocket ..." under the table at its corners and the middles of its left and
+    /// right edges, so the script's scaling places
     /// them; the ball template and the cue wait beside the table; the second camera is switched off
     /// by the script.
     /// </summary>
@@ -17,7 +18,7 @@ public static partial class Scenes {
         GameObject table = Primitive(PrimitiveType.Quad, "CueSport Platform", null, centre, Vector3.one);
         int index = 1;
         foreach (float x in new float[] { -0.5f, 0.5f }) {
-            foreach (float y in new float[] { -0.5f, 0.5f }) {
+            foreach (float y in new float[] { -0.5f, 0, 0.5f }) {
                 GameObject pocket = Primitive(PrimitiveType.Cube, "CueSport Platform Pocket " + index, table, new Vector3(x, y, 0), new Vector3(0.12f, 0.12f, 1));
                 pocket.GetComponent<BoxCollider>().isTrigger = true;
                 pocket.GetComponent<Renderer>().material.color = Color.black;
@@ -27,7 +28,7 @@ public static partial class Scenes {
         // Turned after the pockets are added, so that they turn with it and lie flat in its plane.
         table.transform.eulerAngles = new Vector3(90, 0, 0);
         Primitive(PrimitiveType.Sphere, "CueSport Target", null, new Vector3(centre.x - 7, centre.y + 0.25f, centre.z + 3), new Vector3(0.5f, 0.5f, 0.5f));
-        GameObject cue = Primitive(PrimitiveType.Cube, "CueSport Player", null, new Vector3(centre.x - 7, centre.y + 0.25f, centre.z - 2), Vector3.one);
+        GameObject cue = Primitive(PrimitiveType.Cylinder, "CueSport Player", null, new Vector3(centre.x - 7, centre.y + 0.25f, centre.z - 2), Vector3.one);
         // Lying along z, as it lies behind the ball when the script places it there.
         cue.transform.eulerAngles = new Vector3(90, 0, 0);
         new GameObject("CueSport Game Camera").AddComponent<Camera>();

@@ -40,8 +40,7 @@ public class PhysicsTests {
         Assert.Null(TestHost.Find("CueSport Game Camera"));
 
         // Held to the left of the ball, the cue lies along x and its 4-long collider just reaches
-        // the ball, which the cue placed behind it at its appearance already sends up the table:
-        // the two pushes take it to the top right pocket.
+        // the ball, which rolls right into the pocket in the middle of that edge.
         Vector3 point = Camera.main.WorldToScreenPoint(Offset(ball.transform.position, -2.1f, 0));
         Host.SetMouse(point.x, point.y, true);
         Host.Run(0.1f);
@@ -62,6 +61,11 @@ public class PhysicsTests {
         Host.Run(0.1f);
         GameObject ball = TestHost.Find("CueSport Target(Clone)");
         GameObject table = TestHost.Find("CueSport Platform");
+        // Held below the ball, the cue sends it up the table, off the edge where no pocket is.
+        Vector3 point = Camera.main.WorldToScreenPoint(Offset(ball.transform.position, 0, -2.1f));
+        Host.SetMouse(point.x, point.y, true);
+        Host.Run(0.1f);
+        Host.SetMouse(point.x, point.y, false);
         Host.Run(3);
         Assert.True(ball.transform.position.y < table.transform.position.y);
 

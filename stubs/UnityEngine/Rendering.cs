@@ -273,7 +273,11 @@ namespace UnityEngine
         /// <summary>Size of the mesh's box in its own space.</summary>
         internal Vector3 BoxSize
         {
-            get { return m_primitive == PrimitiveType.Quad ? new Vector3(1f, 1f, 0f) : Vector3.one; }
+            get
+            {
+                if (m_primitive == PrimitiveType.Quad) return new Vector3(1f, 1f, 0f);
+                return m_primitive == PrimitiveType.Cylinder ? new Vector3(1f, 2f, 1f) : Vector3.one;
+            }
         }
 
         public void RecalculateNormals() { m_normalsDone = true; }
