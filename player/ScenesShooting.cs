@@ -36,11 +36,11 @@ public static partial class Scenes {
     /// Peep And Shoot: the platform five units behind the origin (the script scales it to 10 x 10;
     /// the cells come one unit in front of it and each target one more), the unit sensor template
     /// at its centre behind it, with the collider the taps look for, its card and the card's text,
-    /// the target template out of view below, and the projectile template near the camera side of
-    /// the origin. A throw's impulse is twice the tapped point, so a projectile from there flies
-    /// level with the tapped cell's x and y in half a second, when it reaches the targets' depth
-    /// (the template is raised by the fall of that half second, less its own height, which the
-    /// script adds).
+    /// a thin target template out of view below, and the projectile template one unit in front of
+    /// the origin. A throw's impulse is twice the tapped point, so a projectile from there reaches
+    /// the targets' depth in half a second, level with the tapped cell's x and y (the template is
+    /// raised by the fall of that half second, less its own height, which the script adds); a
+    /// throw at a neighbouring cell passes the target by.
     /// </summary>
     static partial void BuildPeepAndShoot(GameObject camera) {
         GameObject platform = Primitive(PrimitiveType.Quad, "PeepAndShoot Platform", null, new Vector3(0, 0, 5), Vector3.one);
@@ -51,7 +51,7 @@ public static partial class Scenes {
         UnityEngine.Object.DestroyImmediate(card.GetComponent<BoxCollider>());
         ShootingText("New Text", card, string.Empty);
 
-        Primitive(PrimitiveType.Cube, "PeepAndShoot Target", null, new Vector3(0, -20, 3), new Vector3(0.8f, 0.8f, 0.8f));
+        Primitive(PrimitiveType.Cube, "PeepAndShoot Target", null, new Vector3(0, -20, 3), new Vector3(0.8f, 0.8f, 0.1f));
         float size = 0.4f;
         float fall = 0.5f * 9.81f * 0.5f * 0.5f;
         Primitive(PrimitiveType.Sphere, "PeepAndShoot Projectile", null, new Vector3(0, fall - size, -1), new Vector3(size, size, size));
@@ -61,8 +61,9 @@ public static partial class Scenes {
     /// Open Sesame: the platform under the stage layer (the script scales it to 10 x 10, moves the
     /// stage to depth 0 and turns the camera to perspective), the hidden unit sensor template at
     /// its centre with the collider the taps look for and its two texts, the target template out
-    /// of view below (a gate of two door halves A and B side by side, each with a collider the
-    /// ball's contacts look for, and the gate's State text "0", closed), and the projectile
+    /// of view below (a gate of two door halves A and B side by side, B a little in front as
+    /// sliding doors are, so that a ball meets one of them first, each with a collider the ball's
+    /// contacts look for, and the gate's State text "0", closed), and the projectile
     /// template behind the camera. The script throws a ball from two ball depths in front of the
     /// template, so from the camera, with an impulse that flies it along the line of sight to the
     /// tapped cell; the template is raised by the ball's fall over that flight.
@@ -83,7 +84,7 @@ public static partial class Scenes {
         gate.transform.SetParent(target.transform);
         gate.transform.localPosition = Vector3.zero;
         Primitive(PrimitiveType.Cube, "OpenSesame Target Gate A", gate, new Vector3(-0.25f, 0, 0), new Vector3(0.5f, 1, 0.1f));
-        Primitive(PrimitiveType.Cube, "OpenSesame Target Gate B", gate, new Vector3(0.25f, 0, 0), new Vector3(0.5f, 1, 0.1f));
+        Primitive(PrimitiveType.Cube, "OpenSesame Target Gate B", gate, new Vector3(0.25f, 0, -0.4f), new Vector3(0.5f, 1, 0.1f));
         ShootingText("OpenSesame Target Gate State", gate, "0");
 
         float size = 0.5f;

@@ -148,12 +148,14 @@ public class ShootingTests {
     }
 
     /// <summary>
-    /// Taps the Byte Shot button (a bottom-row card of the board) that shows this label.
+    /// Taps the Byte Shot button (a bottom-row card of the board) that shows this label; the game
+    /// acts on the release, after that frame's message, so one more frame shows the result.
     /// </summary>
     static void ByteShotTap(string label) {
         foreach (GameObject item in Object.FindObjectsOfType<GameObject>()) {
             if (item.name == "ByteShot Unit Card" && item.transform.parent.name.StartsWith("ByteShot Unit Sensor(Clone)") && ShootingText(item.transform.Find("New Text").gameObject) == label) {
                 TestHost.Tap(item);
+                Host.Frame();
                 return;
             }
         }
