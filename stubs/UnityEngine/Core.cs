@@ -174,7 +174,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        internal Component AddComponent(Type type)
+        public Component AddComponent(Type type)
         {
             if (type == typeof(Transform)) return m_transform;
             if (type == typeof(RectTransform))
