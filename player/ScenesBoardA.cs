@@ -25,16 +25,18 @@ public static partial class Scenes {
 
     /// <summary>
     /// My Islands: on the stage layer, the platform the script scales to 10 x 10, and behind its
-    /// centre the templates it clones: the unit sensor (a flat tile whose collider the taps' rays and
-    /// the player's trigger find) holding its card with the two texts, and the hidden target. The
-    /// player, carrying its own script, stands on the centre cell in the tiles' plane.
+    /// centre the templates it clones: the unit sensor (an unseen box, one unit deep, whose collider
+    /// the taps' rays and the player's trigger find and whose bounds hold the player standing in the
+    /// tiles' plane) holding its visible card with the two texts, and the hidden target. The player,
+    /// carrying its own script, stands on the centre cell in the tiles' plane.
     /// </summary>
     static partial void BuildMyIslands(GameObject camera) {
         GameObject stage = GameObject.Find("MyIslands Layer Stage");
         GameObject platform = Primitive(PrimitiveType.Quad, "MyIslands Platform", stage, Vector3.zero, Vector3.one);
         UnityEngine.Object.DestroyImmediate(platform.GetComponent<BoxCollider>());
 
-        GameObject sensor = Primitive(PrimitiveType.Quad, "MyIslands Unit Sensor", stage, new Vector3(0, 0, 1), Vector3.one);
+        GameObject sensor = Primitive(PrimitiveType.Cube, "MyIslands Unit Sensor", stage, new Vector3(0, 0, 1), Vector3.one);
+        sensor.GetComponent<Renderer>().enabled = false;
         GameObject card = Primitive(PrimitiveType.Quad, "MyIslands Unit Card", sensor, new Vector3(0, 0, -0.05f), new Vector3(0.9f, 0.9f, 1));
         UnityEngine.Object.DestroyImmediate(card.GetComponent<BoxCollider>());
         MyIslandsText("New Text", card, new Vector3(0, -0.25f, -0.01f));

@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Inzombia and My Islands, played from the start through their scenes.
+/// </summary>
+public class BoardATests {
+    [Fact]
+    public void InzombiaTappingEveryShieldScoresTen() {
+        TestHost.Load("scene_inzombia");
+        TestHost.Tap(480, 270);
+        GameObject target = TestHost.Find("Inzombia Target(Clone)");
+        List<GameObject> shields = new List<GameObject>();
+        foreach (Transform shield in target.transform) {
+            shields.Add(shield.gameObject);
+        }
+        Assert.Equal(3, shields.Count);
+
+        TestHost.Tap(shields[0]);
+        Assert.Equal(2, target.transform.childCount);
+        TestHost.Tap(shields[1]);
+        TestHost.Tap(shields[2]);
+        Host.Run(0.1f);
+
+        Assert.True(target == null);
+        Assert.NotNull(TestHost.Find("Inzombia Target(Clone)"));
+        Assert.Contains("SCORE : 10", TestHost.Message("Inzombia"));
+        TestHost.NoErrors();
+    }
+
+    [Fact]
+    public void InzombiaTargetReachingTheCameraIsLostAndAnotherFollows() {
+        TestHost.Load("scene_inzombia");
+        TestHost.Tap(480, 270);
+        GameObject first = TestHost.Find("Inzombia Target(Clone)");
+
+        Host.Run(4.1f);
+
+        Assert.True(first == null);
+        GameObject next = TestHost.Find("Inzombia Target(Clone)");
+        Assert.NotNull(next);
+        Assert.True(next.transform.position.z > -1);
+        Assert.Contains("SCORE : 0", TestHost.Message("Inzombia"));
+        TestHost.NoErrors();
+    }
+
+    [Fact]
+    public void MyIslandsEnteringATargetCellTakesIt() {
+        TestHost.Load("scene_myislands");
+        TestHost.Tap(480, 270);
+        GameObject cell = MyIslandsTargetCells(new Vector2(5, 5))[0];
+
+        MyIslandsWalkTo(cell);
+
+        Vector2 grid = MyIslandsGrid(cell);
+        Assert.Equal(string.Format("POSITION : ({0}.0, {1}.0)\nAREA TAKEN : True\n", grid.x, grid.y), TestHost.Message("MyIslands"));
+        Assert.Equal("✓", cell.transform.Find("MyIslands Unit Card/MyIslands Unit Card Taken").gameObject.GetComponent<TextMesh>().text);
+        TestHost.NoErrors();
+    }
+
+    [Fact]
+    public void MyIslandsTakingAllElevenTargetsEndsTheGame() {
+        TestHost.Load("scene_myislands");
+        TestHost.Tap(480, 270);
+        List<GameObject> cells = MyIslandsTargetCells(new Vector2(-1, -1));
+        Assert.Equal(11, cells.Count);
+
+        Assert.DoesNotContain("GAME ENDED.", TestHost.Message("MyIslands"));
+        foreach (GameObject cell in cells) {
+            MyIslandsWalkTo(cell);
+        }
+
+        Assert.EndsWith("GAME ENDED.\nTAP RELOAD.\n", TestHost.Message("MyIslands"));
+        TestHost.NoErrors();
+    }
+
+    /// <summary>
+    /// The cells holding a target, in the order of the game's objects, leaving out one grid cell.
+    /// </summary>
+    static List<GameObject> MyIslandsTargetCells(Vector2 leftOut) {
+        List<GameObject> cells = new List<GameObject>();
+        foreach (GameObject item in Object.FindObjectsOfType<GameObject>()) {
+            if (item.name == "MyIslands Target(Clone)" && !MyIslandsGrid(item.transform.parent.gameObject).Equals(leftOut)) {
+                cells.Add(item.transform.parent.gameObject);
+            }
+        }
+        return cells;
+    }
+
+    /// <summary>
+    /// The grid cell of a tile: the tiles are 10 / 11 wide, centred on the origin.
+    /// </summary>
+    static Vector2 MyIslandsGrid(GameObject cell) {
+        float side = 10.0f / 11;
+        return new Vector2(Mathf.FloorToInt(cell.transform.position.x / side + 5.5f), Mathf.FloorToInt(cell.transform.position.y / side + 5.5f));
+    }
+
+    /// <summary>
+    /// Holds on the cell's column in the player's row, then on the cell, long enough to get there
+    /// at one unit a second, so the player enters one cell at a time.
+    /// </summary>
+    static void MyIslandsWalkTo(GameObject cell) {
+        GameObject player = TestHost.Find("MyIslands Player");
+        Vector3 corner = new Vector3(cell.transform.position.x, player.transform.position.y, cell.transform.position.z);
+        Vector3 start = player.transform.position;
+        foreach (Vector3 goal in new Vector3[] { corner, cell.transform.position }) {
+            Vector3 point = Camera.main.WorldToScreenPoint(goal);
+            Host.SetMouse(point.x, point.y, true);
+            Host.Run(Mathf.Abs(goal.x - start.x) + Mathf.Abs(goal.y - start.y) + 0.1f);
+            start = goal;
+        }
+        Host.SetMouse(0, 0, false);
+        Host.Frame();
+    }
+}
