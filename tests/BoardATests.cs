@@ -34,6 +34,7 @@ public class BoardATests {
         TestHost.Load("scene_inzombia");
         TestHost.Tap(480, 270);
         GameObject first = TestHost.Find("Inzombia Target(Clone)");
+        Assert.NotNull(first);
 
         Host.Run(4.1f);
 
@@ -49,7 +50,7 @@ public class BoardATests {
     public void MyIslandsEnteringATargetCellTakesIt() {
         TestHost.Load("scene_myislands");
         TestHost.Tap(480, 270);
-        GameObject cell = MyIslandsTargetCells(new Vector2(5, 5))[0];
+        GameObject cell = MyIslandsNearest(MyIslandsTargetCells(new Vector2(5, 5)));
 
         MyIslandsWalkTo(cell);
 
@@ -67,7 +68,9 @@ public class BoardATests {
         Assert.Equal(11, cells.Count);
 
         Assert.DoesNotContain("GAME ENDED.", TestHost.Message("MyIslands"));
-        foreach (GameObject cell in cells) {
+        while (cells.Count > 0) {
+            GameObject cell = MyIslandsNearest(cells);
+            cells.Remove(cell);
             MyIslandsWalkTo(cell);
         }
 
@@ -76,7 +79,7 @@ public class BoardATests {
     }
 
     /// <summary>
-    /// The cells holding a target, in the order of the game's objects, leaving out one grid cell.
+    /// The cells holding a target, leaving out one grid cell.
     /// </summary>
     static List<GameObject> MyIslandsTargetCells(Vector2 leftOut) {
         List<GameObject> cells = new List<GameObject>();
@@ -89,6 +92,23 @@ public class BoardATests {
     }
 
     /// <summary>
+    /// The cell nearest to the player along the grid's lines, which it walks.
+    /// </summary>
+    static GameObject MyIslandsNearest(List<GameObject> cells) {
+        Vector3 player = TestHost.Find("MyIslands Player").transform.position;
+        GameObject nearest = null;
+        float best = Mathf.Infinity;
+        foreach (GameObject cell in cells) {
+            float distance = Mathf.Abs(cell.transform.position.x - player.x) + Mathf.Abs(cell.transform.position.y - player.y);
+            if (distance < best) {
+                nearest = cell;
+                best = distance;
+            }
+        }
+        return nearest;
+    }
+
+    /// <summary>
     /// The grid cell of a tile: the tiles are 10 / 11 wide, centred on the origin.
     /// </summary>
     static Vector2 MyIslandsGrid(GameObject cell) {
@@ -97,8 +117,9 @@ public class BoardATests {
     }
 
     /// <summary>
-    /// Holds on the cell's column in the player's row, then on the cell, long enough to get there
-    /// at one unit a second, so the player enters one cell at a time.
+    /// Holds on the cell's column in the player's row, then on the cell, so that the player enters
+    /// one cell at a time; each hold lasts a second longer than the way at one unit a second, as the
+    /// player slows down near the hit point on the tile's face, half a unit in front of it.
     /// </summary>
     static void MyIslandsWalkTo(GameObject cell) {
         GameObject player = TestHost.Find("MyIslands Player");
@@ -107,7 +128,7 @@ public class BoardATests {
         foreach (Vector3 goal in new Vector3[] { corner, cell.transform.position }) {
             Vector3 point = Camera.main.WorldToScreenPoint(goal);
             Host.SetMouse(point.x, point.y, true);
-            Host.Run(Mathf.Abs(goal.x - start.x) + Mathf.Abs(goal.y - start.y) + 0.1f);
+            Host.Run(Mathf.Abs(goal.x - start.x) + Mathf.Abs(goal.y - start.y) + 1);
             start = goal;
         }
         Host.SetMouse(0, 0, false);
