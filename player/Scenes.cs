@@ -18,9 +18,8 @@ public static partial class Scenes {
         camera.AddComponent<Skybox>();
 
         GameObject system = new GameObject(module + " Layer System");
-        GameObject message = Primitive(PrimitiveType.Quad, module + " Game Message", system, Vector3.zero, new Vector3(1, 0.5f, 1));
-        UnityEngine.Object.DestroyImmediate(message.GetComponent<BoxCollider>());
-        message.AddComponent<TextMesh>();
+        GameObject message = Text(module + " Game Message", system, Vector3.zero, string.Empty);
+        message.transform.localScale = new Vector3(1, 0.5f, 1);
         new GameObject(module + " Layer Stage");
 
         GameObject menu = new GameObject(module + " Game Menu");
@@ -44,6 +43,16 @@ public static partial class Scenes {
         }
         item.transform.localPosition = localPosition;
         item.transform.localScale = localScale;
+        return item;
+    }
+
+    /// <summary>
+    /// A text: a quad without a collider, carrying a TextMesh with that text.
+    /// </summary>
+    public static GameObject Text(string name, GameObject parent, Vector3 localPosition, string text) {
+        GameObject item = Primitive(PrimitiveType.Quad, name, parent, localPosition, Vector3.one);
+        UnityEngine.Object.DestroyImmediate(item.GetComponent<BoxCollider>());
+        item.AddComponent<TextMesh>().text = text;
         return item;
     }
 

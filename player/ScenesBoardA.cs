@@ -39,22 +39,13 @@ public static partial class Scenes {
         sensor.GetComponent<Renderer>().enabled = false;
         GameObject card = Primitive(PrimitiveType.Quad, "MyIslands Unit Card", sensor, new Vector3(0, 0, -0.05f), new Vector3(0.9f, 0.9f, 1));
         UnityEngine.Object.DestroyImmediate(card.GetComponent<BoxCollider>());
-        MyIslandsText("New Text", card, new Vector3(0, -0.25f, -0.01f));
-        MyIslandsText("MyIslands Unit Card Taken", card, new Vector3(0, 0.25f, -0.01f));
+        Text("New Text", card, new Vector3(0, -0.25f, -0.01f), string.Empty);
+        Text("MyIslands Unit Card Taken", card, new Vector3(0, 0.25f, -0.01f), string.Empty);
 
         GameObject target = Primitive(PrimitiveType.Sphere, "MyIslands Target", stage, new Vector3(0, 0, 1), new Vector3(0.5f, 0.5f, 0.5f));
         UnityEngine.Object.DestroyImmediate(target.GetComponent<BoxCollider>());
 
         GameObject player = Primitive(PrimitiveType.Sphere, "MyIslands Player", stage, new Vector3(0, 0, -1), new Vector3(0.5f, 0.5f, 0.5f));
         player.AddComponent<MyIslands_Player>();
-    }
-
-    /// <summary>
-    /// A blank text of a My Islands card: a quad without collider, carrying a TextMesh.
-    /// </summary>
-    static void MyIslandsText(string name, GameObject card, Vector3 localPosition) {
-        GameObject text = Primitive(PrimitiveType.Quad, name, card, localPosition, new Vector3(1, 0.5f, 1));
-        UnityEngine.Object.DestroyImmediate(text.GetComponent<BoxCollider>());
-        text.AddComponent<TextMesh>();
     }
 }

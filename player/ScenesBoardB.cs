@@ -17,12 +17,12 @@ public static partial class Scenes {
         UnityEngine.Object.DestroyImmediate(platform.GetComponent<BoxCollider>());
 
         GameObject die = Primitive(PrimitiveType.Cube, "OddlessEvenmore Die", stage, new Vector3(0, 0, -1), Vector3.one);
-        OddlessEvenmoreText("New Text", die, new Vector3(0, 0, -0.6f), string.Empty);
+        Text("New Text", die, new Vector3(0, 0, -0.6f), string.Empty);
 
         OddlessEvenmorePlayer("OddlessEvenmore Player Human", stage, new Vector3(-3, 0, -1));
         OddlessEvenmorePlayer("OddlessEvenmore Player Computer", stage, new Vector3(3, 0, -1));
 
-        OddlessEvenmoreText("OddlessEvenmore Playing Text", stage, new Vector3(0, -2, -1), string.Empty);
+        Text("OddlessEvenmore Playing Text", stage, new Vector3(0, -2, -1), string.Empty);
 
         Vector3 deck = new Vector3(0, -3.5f, -1);
         GameObject pile = new GameObject("OddlessEvenmore Card Deck");
@@ -46,7 +46,7 @@ public static partial class Scenes {
         GameObject hand = Primitive(PrimitiveType.Quad, "Card Hand", card, new Vector3(0, 0, 0.01f), Vector3.one);
         UnityEngine.Object.DestroyImmediate(hand.GetComponent<BoxCollider>());
         hand.transform.localEulerAngles = new Vector3(180, 0, 0);
-        OddlessEvenmoreText("New Text", hand, new Vector3(0, 0, -0.01f), string.Empty);
+        Text("New Text", hand, new Vector3(0, 0, -0.01f), string.Empty);
         hand.SetActive(false);
     }
 
@@ -56,20 +56,8 @@ public static partial class Scenes {
     static GameObject OddlessEvenmoreCard(string name, GameObject parent, Vector3 localPosition) {
         GameObject card = Primitive(PrimitiveType.Quad, name, parent, localPosition, new Vector3(1.4f, 2, 1));
         UnityEngine.Object.DestroyImmediate(card.GetComponent<BoxCollider>());
-        OddlessEvenmoreText("New Text", card, new Vector3(0, 0, -0.01f), string.Empty);
+        Text("New Text", card, new Vector3(0, 0, -0.01f), string.Empty);
         return card;
-    }
-
-    /// <summary>
-    /// A text under a parent: a TextMesh and its renderer with a font material.
-    /// </summary>
-    static GameObject OddlessEvenmoreText(string name, GameObject parent, Vector3 localPosition, string text) {
-        GameObject item = new GameObject(name);
-        item.transform.SetParent(parent.transform);
-        item.transform.localPosition = localPosition;
-        item.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("GUI/Text Shader"));
-        item.AddComponent<TextMesh>().text = text;
-        return item;
     }
 
     /// <summary>
@@ -91,25 +79,13 @@ public static partial class Scenes {
         GameObject card = Primitive(PrimitiveType.Quad, "ForcesAndThugs Unit Card", sensor, new Vector3(0, 0, -0.01f), new Vector3(0.9f, 0.9f, 1));
         UnityEngine.Object.DestroyImmediate(card.GetComponent<BoxCollider>());
         card.transform.localEulerAngles = new Vector3(180, 0, 0);
-        ForcesAndThugsText("Coord", card, new Vector3(0, 0.3f, -0.01f));
-        ForcesAndThugsText("Owner", card, new Vector3(0, 0, -0.01f));
-        ForcesAndThugsText("People", card, new Vector3(-0.25f, -0.3f, -0.01f));
-        ForcesAndThugsText("Farms", card, new Vector3(0.25f, -0.3f, -0.01f));
+        Text("Coord", card, new Vector3(0, 0.3f, -0.01f), string.Empty);
+        Text("Owner", card, new Vector3(0, 0, -0.01f), string.Empty);
+        Text("People", card, new Vector3(-0.25f, -0.3f, -0.01f), string.Empty);
+        Text("Farms", card, new Vector3(0.25f, -0.3f, -0.01f), string.Empty);
 
         GameObject player = Primitive(PrimitiveType.Quad, "ForcesAndThugs Player", stage, new Vector3(0, 0, 0.5f), new Vector3(cell, cell, 1));
         UnityEngine.Object.DestroyImmediate(player.GetComponent<BoxCollider>());
-        ForcesAndThugsText("Marker", player, new Vector3(0.3f, 0.3f, -0.02f));
-    }
-
-    /// <summary>
-    /// An empty text under a parent: a TextMesh and its renderer with a font material.
-    /// </summary>
-    static GameObject ForcesAndThugsText(string name, GameObject parent, Vector3 localPosition) {
-        GameObject item = new GameObject(name);
-        item.transform.SetParent(parent.transform);
-        item.transform.localPosition = localPosition;
-        item.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("GUI/Text Shader"));
-        item.AddComponent<TextMesh>();
-        return item;
+        Text("Marker", player, new Vector3(0.3f, 0.3f, -0.02f), string.Empty);
     }
 }

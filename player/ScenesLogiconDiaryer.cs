@@ -12,8 +12,6 @@ public static partial class Scenes {
         GameObject sensor = Primitive(PrimitiveType.Cube, "LogiconDiaryer Unit Sensor", null, new Vector3(0, 0, -20), Vector3.one);
         GameObject card = Primitive(PrimitiveType.Quad, "LogiconDiaryer Unit Card", sensor, new Vector3(0, 0, -0.6f), new Vector3(0.9f, 0.9f, 1));
         Object.DestroyImmediate(card.GetComponent<BoxCollider>());
-        GameObject text = Primitive(PrimitiveType.Quad, "New Text", card, new Vector3(0, 0, -0.01f), Vector3.one);
-        Object.DestroyImmediate(text.GetComponent<BoxCollider>());
-        text.AddComponent<TextMesh>();
+        Text("New Text", card, new Vector3(0, 0, -0.01f), string.Empty);
     }
 }

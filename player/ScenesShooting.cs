@@ -20,13 +20,13 @@ public static partial class Scenes {
         GameObject sensor = Primitive(PrimitiveType.Quad, "ByteShot Unit Sensor", platform, new Vector3(0, 0, 0.5f), new Vector3(0.1f, 0.1f, 1));
         UnityEngine.Object.DestroyImmediate(sensor.GetComponent<BoxCollider>());
         GameObject card = Primitive(PrimitiveType.Quad, "ByteShot Unit Card", sensor, Vector3.zero, new Vector3(0.9f, 0.9f, 1));
-        ShootingText("New Text", card, string.Empty);
+        Text("New Text", card, Vector3.zero, string.Empty);
 
         GameObject scene = new GameObject("ByteShot Layer Scene");
         scene.transform.position = new Vector3(0, 0, -2);
         GameObject target = Primitive(PrimitiveType.Cube, "ByteShot Target", scene, new Vector3(-12, 2, 0), new Vector3(1.5f, 1.5f, 1));
         target.AddComponent<Rigidbody>().isKinematic = true;
-        ShootingText("New Text", target, string.Empty);
+        Text("New Text", target, Vector3.zero, string.Empty);
         GameObject projectile = Primitive(PrimitiveType.Sphere, "ByteShot Projectile", scene, new Vector3(-12, -2, 0), Vector3.one);
         projectile.AddComponent<Rigidbody>().isKinematic = true;
         projectile.AddComponent<ByteShot_Projectile>();
@@ -49,7 +49,7 @@ public static partial class Scenes {
         GameObject sensor = Primitive(PrimitiveType.Quad, "PeepAndShoot Unit Sensor", null, new Vector3(0, 0, 6), Vector3.one);
         GameObject card = Primitive(PrimitiveType.Quad, "PeepAndShoot Unit Card", sensor, Vector3.zero, new Vector3(0.9f, 0.9f, 1));
         UnityEngine.Object.DestroyImmediate(card.GetComponent<BoxCollider>());
-        ShootingText("New Text", card, string.Empty);
+        Text("New Text", card, Vector3.zero, string.Empty);
 
         Primitive(PrimitiveType.Cube, "PeepAndShoot Target", null, new Vector3(0, -20, 3), new Vector3(0.8f, 0.8f, 0.1f));
         float size = 0.4f;
@@ -75,8 +75,8 @@ public static partial class Scenes {
 
         GameObject sensor = Primitive(PrimitiveType.Quad, "OpenSesame Unit Sensor", null, new Vector3(0, 0, 0.5f), Vector3.one);
         sensor.GetComponent<Renderer>().enabled = false;
-        ShootingText("New Text", sensor, string.Empty);
-        ShootingText("OpenSesame Unit Sensor Counter", sensor, string.Empty);
+        Text("New Text", sensor, Vector3.zero, string.Empty);
+        Text("OpenSesame Unit Sensor Counter", sensor, Vector3.zero, string.Empty);
 
         GameObject target = new GameObject("OpenSesame Target");
         target.transform.position = new Vector3(0, -30, 0);
@@ -85,23 +85,12 @@ public static partial class Scenes {
         gate.transform.localPosition = Vector3.zero;
         Primitive(PrimitiveType.Cube, "OpenSesame Target Gate A", gate, new Vector3(-0.25f, 0, 0), new Vector3(0.5f, 1, 0.1f));
         Primitive(PrimitiveType.Cube, "OpenSesame Target Gate B", gate, new Vector3(0.25f, 0, -0.4f), new Vector3(0.5f, 1, 0.1f));
-        ShootingText("OpenSesame Target Gate State", gate, "0");
+        Text("OpenSesame Target Gate State", gate, Vector3.zero, "0");
 
         float size = 0.5f;
         float speed = 125f / 60f;
         float flight = 1f / speed;
         float fall = 0.5f * 9.81f * flight * flight;
         Primitive(PrimitiveType.Sphere, "OpenSesame Projectile", null, new Vector3(0, fall, camera.transform.position.z - 2 * size), new Vector3(size, size, size));
-    }
-
-    /// <summary>
-    /// A text without a collider (a quad's renderer and a TextMesh), named and placed at its
-    /// parent's origin.
-    /// </summary>
-    static GameObject ShootingText(string name, GameObject parent, string text) {
-        GameObject item = Primitive(PrimitiveType.Quad, name, parent, Vector3.zero, Vector3.one);
-        UnityEngine.Object.DestroyImmediate(item.GetComponent<BoxCollider>());
-        item.AddComponent<TextMesh>().text = text;
-        return item;
     }
 }

@@ -53,27 +53,13 @@ public static partial class Scenes {
     }
 
     /// <summary>
-    /// A text under a parent at a local position, with the renderer that shows it in a text
-    /// material of its own.
-    /// </summary>
-    static GameObject TilesText(string name, GameObject parent, Vector3 localPosition, string text) {
-        GameObject item = new GameObject(name);
-        item.transform.SetParent(parent.transform);
-        item.transform.localPosition = localPosition;
-        item.transform.localScale = Vector3.one;
-        item.AddComponent<TextMesh>().text = text;
-        item.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("GUI/Text Shader"));
-        return item;
-    }
-
-    /// <summary>
     /// The board of the counter games: the sensor is the tile itself, with its digit ("New Text")
     /// in the middle and the score counter below it, both just in front of the tile.
     /// </summary>
     static void TilesCounterBoard(string module) {
         GameObject sensor = TilesSensor(module);
-        TilesText("New Text", sensor, new Vector3(0, 0.1f, -0.1f), string.Empty);
-        TilesText(module + " Unit Sensor Counter", sensor, new Vector3(0, -0.3f, -0.1f), string.Empty);
+        Text("New Text", sensor, new Vector3(0, 0.1f, -0.1f), string.Empty);
+        Text(module + " Unit Sensor Counter", sensor, new Vector3(0, -0.3f, -0.1f), string.Empty);
     }
 
     /// <summary>
@@ -85,7 +71,7 @@ public static partial class Scenes {
         GameObject sensor = TilesSensor(module);
         GameObject card = Primitive(PrimitiveType.Cube, module + " Unit Card", sensor, Vector3.zero, new Vector3(0.9f, 0.9f, 0.1f));
         Object.DestroyImmediate(card.GetComponent<BoxCollider>());
-        GameObject label = TilesText("New Text", card, new Vector3(0, 0, back ? 0.6f : -0.6f), text);
+        GameObject label = Text("New Text", card, new Vector3(0, 0, back ? 0.6f : -0.6f), text);
         if (back) {
             label.transform.localEulerAngles = new Vector3(180, 0, 0);
         }
