@@ -31,7 +31,7 @@ public class BoardBTests {
             Host.Run(1);
             Assert.Equal(0, die.transform.position.y, 3);
 
-            int number = int.Parse(OddlessEvenmoreText(die, "New Text"));
+            int number = int.Parse(TestHost.Text(die, "New Text"));
             int cardHuman = OddlessEvenmoreCardIndex("Human");
             int cardComputer = OddlessEvenmoreCardIndex("Computer");
             Assert.NotEqual(cardHuman, cardComputer);
@@ -42,7 +42,7 @@ public class BoardBTests {
             else {
                 computer++;
             }
-            Assert.Equal(number % 2 == 0 ? "Even: Greater Card Wins" : "Odd: Lesser Card Wins", OddlessEvenmoreText(TestHost.Find("OddlessEvenmore Playing Text"), null));
+            Assert.Equal(number % 2 == 0 ? "Even: Greater Card Wins" : "Odd: Lesser Card Wins", TestHost.Text(TestHost.Find("OddlessEvenmore Playing Text"), null));
             Assert.Equal(string.Format("HUMAN: {0}/3\nCOMPUTER: {1}/3\n", human, computer), TestHost.Message("OddlessEvenmore"));
         }
 
@@ -52,16 +52,11 @@ public class BoardBTests {
         TestHost.NoErrors();
     }
 
-    static string OddlessEvenmoreText(GameObject item, string child) {
-        Transform text = child == null ? item.transform : item.transform.Find(child);
-        return text.gameObject.GetComponent<TextMesh>().text;
-    }
-
     /// <summary>
     /// The dealt card's place in the deck's order: rank by rank (A, 2 ... 10, J, Q, K), four suits each.
     /// </summary>
     static int OddlessEvenmoreCardIndex(string player) {
-        string card = OddlessEvenmoreText(TestHost.Find("OddlessEvenmore Player " + player), "Card/Card Hand/New Text");
+        string card = TestHost.Text(TestHost.Find("OddlessEvenmore Player " + player), "Card/Card Hand/New Text");
         string rank = card.Substring(0, card.Length - 1);
         int value = rank == "A" ? 1 : rank == "J" ? 11 : rank == "Q" ? 12 : rank == "K" ? 13 : int.Parse(rank);
         return (value - 1) * 4 + "♦♣♥♠".IndexOf(card[card.Length - 1]);
@@ -92,13 +87,13 @@ public class BoardBTests {
             if (step.StartsWith("go")) {
                 TestHost.Tap(cells[target]);
                 TestHost.TapButton("go");
-                Assert.Equal(target, ForcesAndThugsText(ForcesAndThugsMarker(cells), "Coord"));
+                Assert.Equal(target, TestHost.Text(ForcesAndThugsMarker(cells), "ForcesAndThugs Unit Card/Coord"));
                 at = target;
                 for (int i = 0; i < 10; i++) {
                     TestHost.TapButton("farm");
                 }
-                Assert.Equal("♠", ForcesAndThugsText(cells[at], "Owner"));
-                Assert.Equal("100", ForcesAndThugsText(cells[at], "People"));
+                Assert.Equal("♠", TestHost.Text(cells[at], "ForcesAndThugs Unit Card/Owner"));
+                Assert.Equal("100", TestHost.Text(cells[at], "ForcesAndThugs Unit Card/People"));
                 continue;
             }
             if (step.StartsWith("keep")) {
@@ -107,16 +102,16 @@ public class BoardBTests {
                 for (int i = 0; i < 10; i++) {
                     TestHost.TapButton("war");
                 }
-                Assert.Equal("100", ForcesAndThugsText(cells[target], "People"));
+                Assert.Equal("100", TestHost.Text(cells[target], "ForcesAndThugs Unit Card/People"));
                 continue;
             }
-            for (int round = 0; round < 500 && ForcesAndThugsText(cells[target], "Owner") == "♥"; round++) {
+            for (int round = 0; round < 500 && TestHost.Text(cells[target], "ForcesAndThugs Unit Card/Owner") == "♥"; round++) {
                 TestHost.Tap(cells[target]);
                 TestHost.TapButton("war");
                 TestHost.Tap(cells[at]);
                 TestHost.TapButton("farm");
             }
-            Assert.Equal(string.Empty, ForcesAndThugsText(cells[target], "Owner"));
+            Assert.Equal(string.Empty, TestHost.Text(cells[target], "ForcesAndThugs Unit Card/Owner"));
         }
 
         Assert.Equal(0, ForcesAndThugsOwned(cells, "♥"));
@@ -134,26 +129,26 @@ public class BoardBTests {
         Dictionary<string, GameObject> cells = ForcesAndThugsCells();
         TestHost.Tap(cells["2,0"]);
         TestHost.TapButton("go");
-        Assert.Equal("0,0", ForcesAndThugsText(ForcesAndThugsMarker(cells), "Coord"));
+        Assert.Equal("0,0", TestHost.Text(ForcesAndThugsMarker(cells), "ForcesAndThugs Unit Card/Coord"));
         TestHost.TapButton("farm");
-        Assert.Equal(string.Empty, ForcesAndThugsText(cells["2,0"], "Owner"));
+        Assert.Equal(string.Empty, TestHost.Text(cells["2,0"], "ForcesAndThugs Unit Card/Owner"));
 
         TestHost.Tap(cells["1,1"]);
         TestHost.TapButton("go");
         TestHost.Tap(cells["2,2"]);
         TestHost.TapButton("go");
-        Assert.Equal("1,1", ForcesAndThugsText(ForcesAndThugsMarker(cells), "Coord"));
+        Assert.Equal("1,1", TestHost.Text(ForcesAndThugsMarker(cells), "ForcesAndThugs Unit Card/Coord"));
         for (int i = 0; i < 10; i++) {
             TestHost.TapButton("war");
         }
-        Assert.Equal("100", ForcesAndThugsText(cells["2,2"], "People"));
+        Assert.Equal("100", TestHost.Text(cells["2,2"], "ForcesAndThugs Unit Card/People"));
         TestHost.NoErrors();
     }
 
     static Dictionary<string, GameObject> ForcesAndThugsCells() {
         Dictionary<string, GameObject> cells = new Dictionary<string, GameObject>();
         foreach (Transform cell in TestHost.Find("ForcesAndThugs Platform").transform) {
-            cells[ForcesAndThugsText(cell.gameObject, "Coord")] = cell.gameObject;
+            cells[TestHost.Text(cell.gameObject, "ForcesAndThugs Unit Card/Coord")] = cell.gameObject;
         }
         return cells;
     }
@@ -161,7 +156,7 @@ public class BoardBTests {
     static int ForcesAndThugsOwned(Dictionary<string, GameObject> cells, string owner) {
         int count = 0;
         foreach (GameObject cell in cells.Values) {
-            count += ForcesAndThugsText(cell, "Owner") == owner ? 1 : 0;
+            count += TestHost.Text(cell, "ForcesAndThugs Unit Card/Owner") == owner ? 1 : 0;
         }
         return count;
     }
@@ -179,9 +174,5 @@ public class BoardBTests {
             }
         }
         return null;
-    }
-
-    static string ForcesAndThugsText(GameObject cell, string name) {
-        return cell.transform.Find("ForcesAndThugs Unit Card/" + name).gameObject.GetComponent<TextMesh>().text;
     }
 }

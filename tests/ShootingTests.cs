@@ -13,7 +13,7 @@ public class ShootingTests {
         TestHost.Load("scene_byteshot");
         TestHost.Tap(100, 270);
         GameObject target = TestHost.Find("ByteShot Target(Clone)");
-        string code = ShootingText(target.transform.Find("New Text").gameObject);
+        string code = TestHost.Text(target, "New Text");
 
         foreach (char digit in code) {
             ByteShotTap(digit.ToString());
@@ -37,7 +37,7 @@ public class ShootingTests {
         TestHost.Load("scene_byteshot");
         TestHost.Tap(100, 270);
         GameObject target = TestHost.Find("ByteShot Target(Clone)");
-        string code = ShootingText(target.transform.Find("New Text").gameObject);
+        string code = TestHost.Text(target, "New Text");
         string other = code == "10" ? "01" : "10";
 
         ByteShotTap(other.Substring(0, 1));
@@ -153,16 +153,12 @@ public class ShootingTests {
     /// </summary>
     static void ByteShotTap(string label) {
         foreach (GameObject item in Object.FindObjectsOfType<GameObject>()) {
-            if (item.name == "ByteShot Unit Card" && item.transform.parent.name.StartsWith("ByteShot Unit Sensor(Clone)") && ShootingText(item.transform.Find("New Text").gameObject) == label) {
+            if (item.name == "ByteShot Unit Card" && item.transform.parent.name.StartsWith("ByteShot Unit Sensor(Clone)") && TestHost.Text(item, "New Text") == label) {
                 TestHost.Tap(item);
                 Host.Frame();
                 return;
             }
         }
         Assert.Fail("no button " + label);
-    }
-
-    static string ShootingText(GameObject item) {
-        return item.GetComponent<TextMesh>().text;
     }
 }

@@ -67,6 +67,14 @@ public static class TestHost {
         return touch;
     }
 
+    /// <summary>
+    /// The text of the TextMesh at a path under an item (null: the item itself).
+    /// </summary>
+    public static string Text(GameObject item, string path) {
+        Transform text = path == null ? item.transform : item.transform.Find(path);
+        return text.gameObject.GetComponent<TextMesh>().text;
+    }
+
     public static string Message(string module) {
         return GameObject.Find(module + " Game Message").GetComponent<TextMesh>().text.Replace("\r\n", "\n");
     }

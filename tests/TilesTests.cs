@@ -21,12 +21,8 @@ public class TilesTests {
             .ToList();
     }
 
-    static string Text(GameObject tile, string path) {
-        return tile.transform.Find(path).gameObject.GetComponent<TextMesh>().text;
-    }
-
     static string Digits(string module) {
-        return string.Join(",", Tiles(module).Select(tile => Text(tile, "New Text")));
+        return string.Join(",", Tiles(module).Select(tile => TestHost.Text(tile, "New Text")));
     }
 
     static void Taps(GameObject tile, int count) {
@@ -57,12 +53,12 @@ public class TilesTests {
 
         Taps(tiles[3], 4);
         Assert.Equal("1,1,0,0", Digits("AbacusLadder"));
-        Assert.All(tiles, tile => Assert.Equal("4", Text(tile, "AbacusLadder Unit Sensor Counter")));
+        Assert.All(tiles, tile => Assert.Equal("4", TestHost.Text(tile, "AbacusLadder Unit Sensor Counter")));
 
         Host.Run(10);
         Assert.Contains("GAME ENDED", TestHost.Message("AbacusLadder"));
         TestHost.Tap(tiles[0]);
-        Assert.Equal("4", Text(tiles[0], "AbacusLadder Unit Sensor Counter"));
+        Assert.Equal("4", TestHost.Text(tiles[0], "AbacusLadder Unit Sensor Counter"));
         Assert.Equal("1,1,0,0", Digits("AbacusLadder"));
         TestHost.NoErrors();
     }
@@ -75,7 +71,7 @@ public class TilesTests {
 
         Taps(tiles[0], 5);
         Assert.Equal("2,1,0,0", Digits("CCTV"));
-        Assert.All(tiles, tile => Assert.Equal("5", Text(tile, "CCTV Unit Sensor Counter")));
+        Assert.All(tiles, tile => Assert.Equal("5", TestHost.Text(tile, "CCTV Unit Sensor Counter")));
         Assert.Contains("SCORE : 5", TestHost.Message("CCTV"));
         TestHost.NoErrors();
     }
@@ -91,14 +87,14 @@ public class TilesTests {
         TestHost.Load(scene);
         Taps(Tiles(module)[1], 131);
         Assert.Equal("2,1,2,1", Digits(module));
-        Assert.Equal("131", Text(Tiles(module)[2], module + " Unit Sensor Counter"));
+        Assert.Equal("131", TestHost.Text(Tiles(module)[2], module + " Unit Sensor Counter"));
         TestHost.NoErrors();
     }
 
     [Fact]
     public void TappingApeBlanksCardsTappedInOrderAndEndsAtNine() {
         TestHost.Load("scene_tappingape");
-        Func<GameObject, string> label = card => Text(card, "TappingApe Unit Card/New Text");
+        Func<GameObject, string> label = card => TestHost.Text(card, "TappingApe Unit Card/New Text");
         List<GameObject> cards = Tiles("TappingApe");
         Assert.Equal("1,2,3,4,5,6,7,8,9", string.Join(",", cards.Select(label).OrderBy(text => text)));
         Dictionary<string, GameObject> byLabel = cards.ToDictionary(label);
@@ -124,8 +120,8 @@ public class TilesTests {
     [Fact]
     public void AflipShowsDistancesToTheZeroAndEndsWhenTheZeroIsFlipped() {
         TestHost.Load("scene_aflip");
-        Func<GameObject, string> label = card => Text(card, "Aflip Unit Card/New Text");
-        Func<GameObject, string> flag = card => Text(card, "Aflip Unit Card/Aflip Unit Card Flipping");
+        Func<GameObject, string> label = card => TestHost.Text(card, "Aflip Unit Card/New Text");
+        Func<GameObject, string> flag = card => TestHost.Text(card, "Aflip Unit Card/Aflip Unit Card Flipping");
         List<GameObject> cards = Tiles("Aflip");
         Assert.Equal(121, cards.Count);
         GameObject zero = cards.Single(card => label(card) == "0");
