@@ -120,7 +120,8 @@ public static class Program {
     }
 
     /// <summary>
-    /// Lists what is on screen: texts, renderers and buttons, each with its screen point.
+    /// Lists what is on screen: texts, renderers, buttons inside their masks and the state an
+    /// animator was told to play, each with its screen point.
     /// </summary>
     public static void Show(System.IO.TextWriter output, string prefix) {
         Camera camera = Camera.main;
@@ -131,14 +132,16 @@ public static class Program {
             Renderer renderer = item.GetComponent<Renderer>();
             TextMesh text = item.GetComponent<TextMesh>();
             Button button = item.GetComponent<Button>();
-            if (button != null) {
+            Animator animator = item.GetComponent<Animator>();
+            string animation = animator != null && Host.AnimatorState(animator) != null ? " animation " + Host.AnimatorState(animator) : string.Empty;
+            if (button != null && Unmasked(item.transform)) {
                 RectTransform rect = item.GetComponent<RectTransform>();
                 Transform label = item.transform.Find("Text");
                 output.WriteLine(string.Format(CultureInfo.InvariantCulture, "button [{0}] at ({1:0}, {2:0}) size {3:0} x {4:0}",
                     label != null ? label.gameObject.GetComponent<Text>().text : string.Empty,
                     rect.position.x, rect.position.y, rect.rect.width, rect.rect.height));
             }
-            if (renderer == null || !renderer.isVisible || camera == null) {
+            if (camera == null || (renderer == null || !renderer.isVisible) && animation.Length == 0) {
                 continue;
             }
             Vector3 point = camera.WorldToScreenPoint(item.transform.position);
@@ -150,11 +153,32 @@ public static class Program {
                     text.text.Replace("\r\n", " / ").Replace("\n", " / "), point.x, point.y, item.name));
             }
             else {
-                Color colour = renderer.material.color;
                 Vector3 angles = item.transform.eulerAngles;
-                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0}, {2:0}) rotation ({3:0}, {4:0}, {5:0}) colour ({6:0.##}, {7:0.##}, {8:0.##})",
-                    item.name, point.x, point.y, angles.x, angles.y, angles.z, colour.r, colour.g, colour.b));
+                string line = string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0}, {2:0}) rotation ({3:0}, {4:0}, {5:0})",
+                    item.name, point.x, point.y, angles.x, angles.y, angles.z);
+                if (renderer != null && renderer.isVisible) {
+                    Color colour = renderer.material.color;
+                    line += string.Format(CultureInfo.InvariantCulture, " colour ({0:0.##}, {1:0.##}, {2:0.##})", colour.r, colour.g, colour.b);
+                }
+                output.WriteLine(line + animation);
             }
         }
+    }
+
+    /// <summary>
+    /// Whether the item's screen point lies inside every mask above it, as it shows on screen.
+    /// </summary>
+    static bool Unmasked(Transform item) {
+        Vector3 point = item.position;
+        for (Transform parent = item.parent; parent != null; parent = parent.parent) {
+            Mask mask = parent.gameObject.GetComponent<Mask>();
+            RectTransform rect = parent as RectTransform;
+            if (mask != null && mask.enabled && rect != null
+                && (Mathf.Abs(point.x - rect.position.x) > rect.rect.width * Mathf.Abs(rect.lossyScale.x) * 0.5f
+                    || Mathf.Abs(point.y - rect.position.y) > rect.rect.height * Mathf.Abs(rect.lossyScale.y) * 0.5f)) {
+                return false;
+            }
+        }
+        return true;
     }
 }

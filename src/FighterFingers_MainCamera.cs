@@ -181,9 +181,10 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 
 	protected override IEnumerator SetTapStart()
 	{
-		// Finger state is reset each time tap handling starts. Touches are polled once per
-		// fixed-update step while MyFlagStarted holds.
+		// Finger state and the digit are reset each time tap handling starts. Touches are polled
+		// once per fixed-update step while MyFlagStarted holds.
 		this.MyFingerIds = JSON.Parse("{}") as JSONClass;
+		this.MyDigit = string.Empty;
 		while (this.MyFlagStarted) {
 			foreach (var aTouch in Input.touches) {
 				SetTouch(aTouch);

@@ -13,7 +13,7 @@ public class StartTests {
     }
 
     [Fact]
-    public void HomeMenuListsTheGamesTopToBottomAndOpensOne() {
+    public void HomeMenuListsTheGamesTopToBottomScrollsAndOpensTheLast() {
         TestHost.Load("scene_homemenu");
         List<Button> buttons = Object.FindObjectsOfType<GameObject>()
             .Select(item => item.GetComponent<Button>())
@@ -22,10 +22,27 @@ public class StartTests {
             .ToList();
         Assert.Equal(new[] { "ABACUS LADDER", "AFLIP", "BYTE SHOT", "INZOMBIA", "OPEN SESAME", "PEEP AND SHOOT", "TAPPING APE" },
             buttons.Select(button => button.gameObject.transform.Find("Text").gameObject.GetComponent<Text>().text));
-        TestHost.TapButton("AFLIP");
+        // Under the scroll panel's mask the last game is neither shown nor taken, until a drag
+        // (begun and ended on BYTE SHOT, so no click) scrolls it in.
+        Assert.DoesNotContain("TAPPING APE", Shown());
+        TestHost.TapButton("TAPPING APE");
+        Host.SetMouse(480, 170, true);
         Host.Frame();
-        Assert.Equal("scene_aflip", Application.loadedLevelName);
+        Host.SetMouse(480, 400, true);
+        Host.Frame();
+        TestHost.Tap(480, 400);
+        Assert.Equal("scene_homemenu", Application.loadedLevelName);
+        Assert.Contains("TAPPING APE", Shown());
+        TestHost.TapButton("TAPPING APE");
+        Host.Frame();
+        Assert.Equal("scene_tappingape", Application.loadedLevelName);
         TestHost.NoErrors();
+    }
+
+    static string Shown() {
+        System.IO.StringWriter shown = new System.IO.StringWriter();
+        Program.Show(shown, "gamename");
+        return shown.ToString();
     }
 
     [Fact]

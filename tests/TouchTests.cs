@@ -28,8 +28,12 @@ public class TouchTests {
         TestHost.Touch(F(0, TouchPhase.Moved, Up(a, 100)), F(1, TouchPhase.Stationary, b));
         Assert.True(body.angularVelocity.z > 0);
         float turned = player.transform.eulerAngles.z;
+        Host.Frame();
+        float speed = body.angularVelocity.z;
+        Assert.InRange(speed, 6.9f, 7f);
         Host.Run(0.5f);
         Assert.NotEqual(turned, player.transform.eulerAngles.z);
+        Assert.True(body.angularVelocity.z < speed);
         TestHost.Touch(F(0, TouchPhase.Moved, Up(a, -100)), F(1, TouchPhase.Stationary, b));
         Assert.True(body.angularVelocity.z < 0);
         Assert.Equal(0f, body.angularVelocity.x + body.angularVelocity.y);
@@ -64,6 +68,11 @@ public class TouchTests {
     public void FighterFingersOnlyTheCellLastTappedHoldsTheDigitAndTheRoundTimesOut() {
         TestHost.Load("scene_fighterfingers");
         GameObject first = Cell(2, 2), last = Cell(1, 0);
+        // Started off the board, the pointer crosses the digits before any cell holds one.
+        Vector3 off = new Vector3(100, 270, 0);
+        TestHost.Touch(F(0, TouchPhase.Began, off));
+        FighterFingersSteer(off, 5, 1, () => false);
+        TestHost.NoErrors();
         TestHost.Touch(F(0, TouchPhase.Began, TestHost.ScreenPoint(first)));
         TestHost.Touch(F(0, TouchPhase.Ended, TestHost.ScreenPoint(first)));
         Vector3 at = TestHost.ScreenPoint(last);
@@ -133,6 +142,9 @@ public class TouchTests {
         TestHost.Touch(F(0, TouchPhase.Moved, up));
         TestHost.Touch(F(0, TouchPhase.Stationary, up));
         Assert.Equal("ModelDash Walk State", Host.AnimatorState(model));
+        System.IO.StringWriter shown = new System.IO.StringWriter();
+        Program.Show(shown, "ModelDash");
+        Assert.Contains("animation ModelDash Walk State", shown.ToString());
         TestHost.Touch(F(0, TouchPhase.Ended, up));
         Assert.Equal("ModelDash Idle State", Host.AnimatorState(model));
         Assert.Equal(Color.black, TestHost.Find("Model Nose").GetComponent<Renderer>().material.color);

@@ -10,7 +10,7 @@ namespace UnityEngine
     /// <summary>
     /// Drives the stand-in: scenes, resources, frames, input and the log of exceptions thrown by scripts.
     /// Frame order: time; input; Start; physics step and contacts; WaitForFixedUpdate routines; Update;
-    /// null / WaitForSeconds routines; UI click; destroys due; a pending LoadLevel.
+    /// null / WaitForSeconds routines; UI drag and click; destroys due; a pending LoadLevel.
     /// </summary>
     public static class Host
     {
@@ -30,6 +30,8 @@ namespace UnityEngine
         static long s_stamp;
         static bool s_pressed, s_wasPressed;
         static Button s_pressedButton;
+        static ScrollRect s_pressedScroll;
+        static bool s_dragged;
 
         // ================= host API =================
 
@@ -52,6 +54,7 @@ namespace UnityEngine
             s_stamp = 0;
             s_pressed = s_wasPressed = false;
             s_pressedButton = null;
+            s_pressedScroll = null;
             Input.s_mouse = Vector3.zero;
             Input.s_held = Input.s_down = Input.s_up = false;
             Input.s_touches = new Touch[0];
@@ -88,6 +91,7 @@ namespace UnityEngine
             s_destroys = new List<KeyValuePair<Object, double>>();
             s_pendingLevel = null;
             s_pressedButton = null;
+            s_pressedScroll = null;
             Physics.ResetState();
             s_levelName = name;
             if (build != null) build();
@@ -132,13 +136,21 @@ namespace UnityEngine
                     Resume(r);
             }
             s_stamp++;
-            // UI click
-            if (Input.s_down) s_pressedButton = ButtonAt(Input.s_mouse);
+            // UI click; a press in a scroll rect that drags its content is no click
+            if (Input.s_down)
+            {
+                s_pressedButton = ButtonAt(Input.s_mouse);
+                s_pressedScroll = ScrollRectAt(Input.s_mouse);
+                s_dragged = false;
+                if (s_pressedScroll != null) s_pressedScroll.Press(Input.s_mouse);
+            }
+            if (Input.s_held && s_pressedScroll != null && s_pressedScroll.Drag(Input.s_mouse)) s_dragged = true;
             if (Input.s_up)
             {
                 Button b = s_pressedButton;
                 s_pressedButton = null;
-                if (b != null && ReferenceEquals(ButtonAt(Input.s_mouse), b)) b.onClick.Invoke();
+                s_pressedScroll = null;
+                if (b != null && !s_dragged && ReferenceEquals(ButtonAt(Input.s_mouse), b)) b.onClick.Invoke();
             }
             // end of frame
             EndOfFrame();
@@ -411,6 +423,22 @@ namespace UnityEngine
             {
                 Button b = go.GetComponent<Button>();
                 if (b != null && b.Hit(point)) hit = b;
+            }
+            return hit;
+        }
+
+        /// <summary>The topmost (latest) active scroll rect whose screen rectangle holds the point.</summary>
+        static ScrollRect ScrollRectAt(Vector3 point)
+        {
+            ScrollRect hit = null;
+            foreach (GameObject go in LiveView())
+            {
+                ScrollRect s = go.GetComponent<ScrollRect>();
+                RectTransform rt = go.transform as RectTransform;
+                if (s == null || !s.enabled || !go.activeInHierarchy || rt == null) continue;
+                float x0, y0, x1, y1;
+                rt.ScreenRect(out x0, out y0, out x1, out y1);
+                if (point.x >= x0 && point.x <= x1 && point.y >= y0 && point.y <= y1) hit = s;
             }
             return hit;
         }

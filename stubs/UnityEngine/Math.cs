@@ -365,9 +365,10 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
     }
 
+    /// <summary>Seeded from the clock at start, as each launch of the engine; Host.Reset sets a fixed seed.</summary>
     public static class Random
     {
-        internal static System.Random Rng = new System.Random(12345);
+        internal static System.Random Rng = new System.Random(Environment.TickCount);
 
         /// <summary>An integer in [min, max): the maximum is excluded (min when max &lt;= min).</summary>
         public static int Range(int min, int max)

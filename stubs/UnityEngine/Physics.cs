@@ -111,7 +111,10 @@ namespace UnityEngine
             if (m_useGravity) m_velocity = Vector3.Add(m_velocity, new Vector3(0f, Physics.Gravity * dt, 0f));
             Transform t = gameObject.transform;
             t.position = Vector3.Add(t.position, Vector3.Mul(m_velocity, dt));
+            // the engine's defaults: an angular drag of 0.05 and a maximum angular velocity of 7 rad/s
+            m_angularVelocity = Vector3.Mul(m_angularVelocity, Math.Max(0f, 1f - 0.05f * dt));
             float w = m_angularVelocity.Length;
+            if (w > 7f) { m_angularVelocity = Vector3.Mul(m_angularVelocity, 7f / w); w = 7f; }
             if (w > 0f) t.rotation = Quaternion.Mul(Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, m_angularVelocity), t.rotation);
         }
 

@@ -103,6 +103,44 @@ namespace UnityEngine.UI
         public RectTransform content { get { return m_content; } set { m_content = value; } }
         public Scrollbar verticalScrollbar { get { return m_verticalScrollbar; } set { m_verticalScrollbar = value; } }
 
+        Vector3 m_pressPoint, m_contentStart;
+        bool m_dragging;
+
+        /// <summary>A press inside its rectangle: where it began and where the content stood.</summary>
+        internal void Press(Vector3 point)
+        {
+            m_pressPoint = point;
+            m_dragging = false;
+            if (m_content != null) m_contentStart = m_content.position;
+        }
+
+        /// <summary>
+        /// Once the pointer is 10 pixels from the press, shifts the content vertically by the pointer's
+        /// change in y; clamped, the content's edges don't pass the viewport's (its own rectangle).
+        /// Whether it drags.
+        /// </summary>
+        internal bool Drag(Vector3 point)
+        {
+            if (m_content == null || !m_enabled) return false;
+            float dx = point.x - m_pressPoint.x, dy = point.y - m_pressPoint.y;
+            if (!m_dragging && dx * dx + dy * dy < 100f) return false;
+            m_dragging = true;
+            Vector3 at = m_content.position;
+            float y = m_contentStart.y + dy;
+            RectTransform view = gameObject.transform as RectTransform;
+            if (m_movementType == MovementType.Clamped && view != null)
+            {
+                float vx0, vy0, vx1, vy1, cx0, cy0, cx1, cy1;
+                view.ScreenRect(out vx0, out vy0, out vx1, out vy1);
+                m_content.ScreenRect(out cx0, out cy0, out cx1, out cy1);
+                float shift = y - at.y;
+                if (cy1 + shift < vy1) y += vy1 - (cy1 + shift);
+                else if (cy0 + shift > vy0) y += vy0 - (cy0 + shift);
+            }
+            m_content.position = new Vector3(at.x, y, at.z);
+            return true;
+        }
+
         internal override Component CloneFor(GameObject target)
         {
             return new ScrollRect { m_enabled = m_enabled, m_movementType = m_movementType, m_content = m_content, m_verticalScrollbar = m_verticalScrollbar };
