@@ -134,7 +134,7 @@ public static class Program {
             Button button = item.GetComponent<Button>();
             Animator animator = item.GetComponent<Animator>();
             string animation = animator != null && Host.AnimatorState(animator) != null ? " animation " + Host.AnimatorState(animator) : string.Empty;
-            if (button != null && Unmasked(item.transform)) {
+            if (button != null && Host.Unmasked(item)) {
                 RectTransform rect = item.GetComponent<RectTransform>();
                 Transform label = item.transform.Find("Text");
                 output.WriteLine(string.Format(CultureInfo.InvariantCulture, "button [{0}] at ({1:0}, {2:0}) size {3:0} x {4:0}",
@@ -163,22 +163,5 @@ public static class Program {
                 output.WriteLine(line + animation);
             }
         }
-    }
-
-    /// <summary>
-    /// Whether the item's screen point lies inside every mask above it, as it shows on screen.
-    /// </summary>
-    static bool Unmasked(Transform item) {
-        Vector3 point = item.position;
-        for (Transform parent = item.parent; parent != null; parent = parent.parent) {
-            Mask mask = parent.gameObject.GetComponent<Mask>();
-            RectTransform rect = parent as RectTransform;
-            if (mask != null && mask.enabled && rect != null
-                && (Mathf.Abs(point.x - rect.position.x) > rect.rect.width * Mathf.Abs(rect.lossyScale.x) * 0.5f
-                    || Mathf.Abs(point.y - rect.position.y) > rect.rect.height * Mathf.Abs(rect.lossyScale.y) * 0.5f)) {
-                return false;
-            }
-        }
-        return true;
     }
 }

@@ -298,7 +298,7 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return Pose == null ? m_localScale : Vector3.Scale(Pose.lossyScale, m_localScale); }
         }

@@ -31,7 +31,6 @@ namespace UnityEngine
         static bool s_pressed, s_wasPressed;
         static Button s_pressedButton;
         static ScrollRect s_pressedScroll;
-        static bool s_dragged;
 
         // ================= host API =================
 
@@ -141,16 +140,16 @@ namespace UnityEngine
             {
                 s_pressedButton = ButtonAt(Input.s_mouse);
                 s_pressedScroll = ScrollRectAt(Input.s_mouse);
-                s_dragged = false;
                 if (s_pressedScroll != null) s_pressedScroll.Press(Input.s_mouse);
             }
-            if (Input.s_held && s_pressedScroll != null && s_pressedScroll.Drag(Input.s_mouse)) s_dragged = true;
+            if (Input.s_held && s_pressedScroll != null) s_pressedScroll.Drag(Input.s_mouse);
             if (Input.s_up)
             {
                 Button b = s_pressedButton;
+                bool dragged = s_pressedScroll != null && s_pressedScroll.m_dragging;
                 s_pressedButton = null;
                 s_pressedScroll = null;
-                if (b != null && !s_dragged && ReferenceEquals(ButtonAt(Input.s_mouse), b)) b.onClick.Invoke();
+                if (b != null && !dragged && ReferenceEquals(ButtonAt(Input.s_mouse), b)) b.onClick.Invoke();
             }
             // end of frame
             EndOfFrame();
@@ -184,6 +183,9 @@ namespace UnityEngine
 
         /// <summary>The state an Animator was last asked to play (null before any).</summary>
         public static string AnimatorState(Animator animator) { return animator.m_state; }
+
+        /// <summary>Whether the object's point lies inside every mask above it, as it shows on screen.</summary>
+        public static bool Unmasked(GameObject item) { return Button.Unmasked(item.transform, item.transform.position); }
 
         /// <summary>Every live scene object, active or not.</summary>
         public static List<GameObject> Objects { get { return LiveObjects(); } }
@@ -435,10 +437,7 @@ namespace UnityEngine
             {
                 ScrollRect s = go.GetComponent<ScrollRect>();
                 RectTransform rt = go.transform as RectTransform;
-                if (s == null || !s.enabled || !go.activeInHierarchy || rt == null) continue;
-                float x0, y0, x1, y1;
-                rt.ScreenRect(out x0, out y0, out x1, out y1);
-                if (point.x >= x0 && point.x <= x1 && point.y >= y0 && point.y <= y1) hit = s;
+                if (s != null && s.enabled && go.activeInHierarchy && rt != null && Button.Inside(rt, point)) hit = s;
             }
             return hit;
         }

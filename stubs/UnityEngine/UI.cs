@@ -76,8 +76,13 @@ namespace UnityEngine.UI
         {
             if (m_destroyed || !m_enabled || gameObject == null || !gameObject.activeInHierarchy || gameObject.m_asset) return false;
             RectTransform rt = gameObject.transform as RectTransform;
-            if (rt == null || !Inside(rt, point)) return false;
-            for (Transform t = rt.m_parent; t != null; t = t.m_parent)
+            return rt != null && Inside(rt, point) && Unmasked(rt, point);
+        }
+
+        /// <summary>Whether the point lies inside every enabled mask above the transform.</summary>
+        internal static bool Unmasked(Transform item, Vector3 point)
+        {
+            for (Transform t = item.m_parent; t != null; t = t.m_parent)
             {
                 Mask m = t.m_gameObject.GetComponent<Mask>();
                 if (m != null && m.enabled && t is RectTransform && !Inside((RectTransform)t, point)) return false;
@@ -85,7 +90,7 @@ namespace UnityEngine.UI
             return true;
         }
 
-        static bool Inside(RectTransform rt, Vector3 p)
+        internal static bool Inside(RectTransform rt, Vector3 p)
         {
             float x0, y0, x1, y1;
             rt.ScreenRect(out x0, out y0, out x1, out y1);
@@ -104,7 +109,7 @@ namespace UnityEngine.UI
         public Scrollbar verticalScrollbar { get { return m_verticalScrollbar; } set { m_verticalScrollbar = value; } }
 
         Vector3 m_pressPoint, m_contentStart;
-        bool m_dragging;
+        internal bool m_dragging;
 
         /// <summary>A press inside its rectangle: where it began and where the content stood.</summary>
         internal void Press(Vector3 point)
@@ -117,13 +122,12 @@ namespace UnityEngine.UI
         /// <summary>
         /// Once the pointer is 10 pixels from the press, shifts the content vertically by the pointer's
         /// change in y; clamped, the content's edges don't pass the viewport's (its own rectangle).
-        /// Whether it drags.
         /// </summary>
-        internal bool Drag(Vector3 point)
+        internal void Drag(Vector3 point)
         {
-            if (m_content == null || !m_enabled) return false;
+            if (m_content == null || !m_enabled) return;
             float dx = point.x - m_pressPoint.x, dy = point.y - m_pressPoint.y;
-            if (!m_dragging && dx * dx + dy * dy < 100f) return false;
+            if (!m_dragging && dx * dx + dy * dy < 100f) return;
             m_dragging = true;
             Vector3 at = m_content.position;
             float y = m_contentStart.y + dy;
@@ -138,7 +142,6 @@ namespace UnityEngine.UI
                 else if (cy0 + shift > vy0) y += vy0 - (cy0 + shift);
             }
             m_content.position = new Vector3(at.x, y, at.z);
-            return true;
         }
 
         internal override Component CloneFor(GameObject target)
