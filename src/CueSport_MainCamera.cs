@@ -266,12 +266,11 @@ public class CueSport_MainCamera : GameTemplate_MainCamera
 		}
 		aGameObject.GetComponent<Rigidbody>().useGravity = true;
 		aGameObject.GetComponent<Rigidbody>().isKinematic = false;
-        // Scaled by frame time, so the strength varies with frame rate.
-        float aForceSpeed = 1000 * Time.deltaTime;
-        // This is the ball's world position, not a direction, so the push depends on where the
-        // ball sits.
-        Vector3 aForwardVector = aGameObject.transform.position;
-		MyPlayer.GetComponent<Rigidbody>().AddForce(aForwardVector * aForceSpeed, ForceMode.Impulse);
+        // One physics step of a force of 1000, the same at any frame rate.
+        float aForceSpeed = 1000 * Time.fixedDeltaTime;
+        // The cue's long (y) axis, which SetTapHold lays along the line from the cue to the ball.
+        Vector3 aForwardVector = MyPlayer.transform.up;
+		aGameObject.GetComponent<Rigidbody>().AddForce(aForwardVector * aForceSpeed, ForceMode.Impulse);
 	}
 
 }

@@ -86,4 +86,9 @@ public class CueSport_Target : CueSport_MainCamera
 	{
 		//do nothing.
 	}
+
+	protected override void SetTapUp(Vector3 aTapPos)
+	{
+		//do nothing: the main camera strikes the ball.
+	}
 }

@@ -29,24 +29,41 @@ public class PhysicsTests {
         return item.gameObject.GetComponent<Renderer>().material.color;
     }
 
+    /// <summary>
+    /// Runs frames until a new ball rests on the table (at most 5 s of game time).
+    /// </summary>
+    static GameObject CueSportNextBall(GameObject ball) {
+        for (int i = 0; i < 300 && TestHost.Find("CueSport Target(Clone)") == ball; i++) {
+            Host.Frame();
+        }
+        Host.Frame();
+        return TestHost.Find("CueSport Target(Clone)");
+    }
+
     [Fact]
     public void CueSportCueSendsBallIntoPocketForTenPoints() {
         TestHost.Load("scene_cuesport");
         TestHost.Tap(480, 270);
-        Host.Run(0.2f);
-        GameObject table = TestHost.Find("CueSport Platform");
-        GameObject ball = TestHost.Find("CueSport Target(Clone)");
-        Assert.Equal(table.transform.position.y + 0.25f, ball.transform.position.y, 2);
         Assert.Null(TestHost.Find("CueSport Game Camera"));
+        // The starting tap's release strikes the first ball along the cue, which lies behind it,
+        // up the table and off its edge, where no pocket is: a new ball comes, with no score.
+        GameObject first = TestHost.Find("CueSport Target(Clone)");
+        GameObject table = TestHost.Find("CueSport Platform");
+        GameObject ball = CueSportNextBall(first);
+        Assert.True(first == null);
+        Assert.Equal(table.transform.position.y + 0.25f, ball.transform.position.y, 2);
+        Assert.Contains("SCORE : 0", TestHost.Message("CueSport"));
 
-        // Held to the left of the ball, the cue lies along x and its 4-long collider just reaches
-        // the ball, which rolls right into the pocket in the middle of that edge.
-        Vector3 point = Camera.main.WorldToScreenPoint(Offset(ball.transform.position, -2.1f, 0));
+        // Held three to the left of the ball, where the cue's 4-long collider falls short of it,
+        // the release strikes it along the cue, right into the pocket in the middle of that edge.
+        Vector3 point = Camera.main.WorldToScreenPoint(Offset(ball.transform.position, -3, 0));
         Host.SetMouse(point.x, point.y, true);
         Host.Run(0.1f);
+        Assert.Equal(0f, ball.GetComponent<Rigidbody>().velocity.x);
         Host.SetMouse(point.x, point.y, false);
-        Assert.True(ball.GetComponent<Rigidbody>().velocity.x > 1);
-        Host.Run(3);
+        Host.Frame();
+        Assert.Equal(1000f / 60, ball.GetComponent<Rigidbody>().velocity.x, 2);
+        Host.Run(1);
 
         Assert.True(ball == null);
         Assert.NotNull(TestHost.Find("CueSport Target(Clone)"));
@@ -55,24 +72,16 @@ public class PhysicsTests {
     }
 
     [Fact]
-    public void CueSportBallOffTableIsReplacedWithoutScore() {
+    public void CueSportCueTouchingTheBallNudgesItAlongTheContact() {
         TestHost.Load("scene_cuesport");
         TestHost.Tap(480, 270);
-        Host.Run(0.1f);
-        GameObject ball = TestHost.Find("CueSport Target(Clone)");
-        GameObject table = TestHost.Find("CueSport Platform");
-        // Held below the ball, the cue sends it up the table, off the edge where no pocket is.
-        Vector3 point = Camera.main.WorldToScreenPoint(Offset(ball.transform.position, 0, -2.1f));
+        GameObject ball = CueSportNextBall(TestHost.Find("CueSport Target(Clone)"));
+        // Held to the left of the ball, the cue's collider just reaches it: the contact pushes it
+        // right before any release.
+        Vector3 point = Camera.main.WorldToScreenPoint(Offset(ball.transform.position, -2.1f, 0));
         Host.SetMouse(point.x, point.y, true);
         Host.Run(0.1f);
-        Host.SetMouse(point.x, point.y, false);
-        Host.Run(3);
-        Assert.True(ball.transform.position.y < table.transform.position.y);
-
-        Host.Run(2);
-        Assert.True(ball == null);
-        Assert.NotNull(TestHost.Find("CueSport Target(Clone)"));
-        Assert.Contains("SCORE : 0", TestHost.Message("CueSport"));
+        Assert.Equal(2, ball.GetComponent<Rigidbody>().velocity.x, 2);
         TestHost.NoErrors();
     }
 

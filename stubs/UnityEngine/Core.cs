@@ -458,6 +458,8 @@ namespace UnityEngine
     {
         /// <summary>One frame: 1/60 s.</summary>
         public static float deltaTime { get { return Host.FrameSeconds; } }
+        /// <summary>One physics step: one a frame, so 1/60 s too.</summary>
+        public static float fixedDeltaTime { get { return Host.FrameSeconds; } }
     }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }

@@ -393,7 +393,7 @@ namespace UnityEngine
             {
                 c.m_destroyed = true;
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null) StopRoutines(mb);
+                if (!ReferenceEquals(mb, null)) StopRoutines(mb);
             }
             go.m_destroyed = true;
             s_dirty = true;
