@@ -70,8 +70,8 @@ public class ControllerDash_Prefab : GameTemplate_MainCamera {
 				SetTouch(aTouch);
 			}
 			
-			// Touches are polled once per physics step, not once per frame.
-			yield return new WaitForFixedUpdate();
+			// Touches are polled once per frame, as each frame has its own touches.
+			yield return null;
 		}
 	}
 
@@ -91,9 +91,8 @@ public class ControllerDash_Prefab : GameTemplate_MainCamera {
 			MyFingerIds[string.Empty + aTouch.fingerId][PROPERTYKEY_TOUCHPOS].Value = string.Empty + aTouch.position;
 		}
 		
-		if (aTouch.phase.Equals(TouchPhase.Ended)) {
-			// Fingers that end are dropped. Canceled touches are not handled, so those entries
-			// stay.
+		if (aTouch.phase.Equals(TouchPhase.Ended) || aTouch.phase.Equals(TouchPhase.Canceled)) {
+			// Fingers that end or are cancelled are dropped.
 			MyFingerIds.Remove(string.Empty + aTouch.fingerId);
 		}
 	}

@@ -182,14 +182,14 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 	protected override IEnumerator SetTapStart()
 	{
 		// Finger state and the digit are reset each time tap handling starts. Touches are polled
-		// once per fixed-update step while MyFlagStarted holds.
+		// once per frame while MyFlagStarted holds.
 		this.MyFingerIds = JSON.Parse("{}") as JSONClass;
 		this.MyDigit = string.Empty;
 		while (this.MyFlagStarted) {
 			foreach (var aTouch in Input.touches) {
 				SetTouch(aTouch);
 			}
-			yield return new WaitForFixedUpdate();
+			yield return null;
 		}
 	}
 
@@ -234,9 +234,7 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 			SetPlayerSpin();
 		}
 
-		if (aTouch.phase.Equals(TouchPhase.Ended)) {
-			// Only Ended removes the entry. A Canceled touch keeps its entry, and the Count == 1
-			// check stays false for later taps.
+		if (aTouch.phase.Equals(TouchPhase.Ended) || aTouch.phase.Equals(TouchPhase.Canceled)) {
 			this.MyFingerIds.Remove(string.Empty + aTouch.fingerId);
 		}
 	}
@@ -251,18 +249,24 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 		var aPrevious = new  ArrayList();
 		var aCurrent = new  ArrayList();
 		while (aFoundKeys.MoveNext()) {
-			// Only the first finger in enumeration order is read; the loop breaks on the second
-			// pass, before the second finger's key is read. With one finger down, the loop ends
-			// with aAngle still 0, so the pointer holds still.
+			// The first pass gathers the first finger; the second reads the second finger and
+			// breaks. With one finger down, the loop ends with aAngle still 0, so the pointer holds
+			// still.
 			if (aPrevious.Count >= 1) {
-				// aFrom is read from aCurrent, which holds the LAST position, and aTo from
-				// aPrevious, which holds the CURRENT one; the list names are swapped against the
-				// keys they are filled from.
-				var aFrom = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aCurrent[0] as string, 0)),
+				// aFrom is the line from the first finger to the second at their LAST positions
+				// (aCurrent holds the first finger's LAST), and aTo the line at their CURRENT ones
+				// (aPrevious holds its CURRENT); the list names are swapped against the keys they
+				// are filled from.
+				var aSecondKey = ((System.Collections.Generic.KeyValuePair<string, JSONNode>)aFoundKeys.Current).Key;
+				var aFrom = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 0)),
+				                       float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 1)))
+				          - new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aCurrent[0] as string, 0)),
 				                       float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aCurrent[0] as string, 1)));
-				var aTo = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aPrevious[0] as string, 0)),
+				var aTo = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 0)),
+				                     float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 1)))
+				        - new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aPrevious[0] as string, 0)),
 				                     float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aPrevious[0] as string, 1)));
-				// Unsigned angle between the two stored positions, in degrees within 0 to 180; the
+				// Unsigned angle between the two lines, in degrees within 0 to 180; the
 				// 2D cross product on the next line gives it a sign, so a turn one way moves the
 				// pointer right and the other way left.
 				aAngle = Vector2.Angle(aFrom, aTo);

@@ -309,10 +309,8 @@ public class MiniArcadeTwo_MainCamera : MonoBehaviour {
 			if(Input.GetMouseButtonUp(0)){
 				SetTapUp(Input.mousePosition);
 			}
-			// Waiting for the fixed update ties the polling rate to the physics step and not to
-			// the frame rate. A press and release that both fall between two physics steps may not
-			// be seen as down or up.
-			yield return new WaitForFixedUpdate();
+			// Polled once per frame, as the button's down and up hold for one frame.
+			yield return null;
 		}
 	}
 	/// <summary>

@@ -398,13 +398,13 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
                 Bounds bounds                           = MyGrid[i, j].GetComponent<Renderer>().bounds;
                 if (bounds.Contains(MyPlayer.transform.position) == true)
                 {
+                    pos                                 = new Vector2(i, j);
                     if (MyGrid[i, j].transform.Find(GetModuleName() + " Target(Clone)") != null)
                     {
                         if (GetTerritoryTaken(MyGrid[i, j].transform.Find(GetModuleName() + " Target(Clone)").gameObject) == true)
                         {
-                            pos                         = new Vector2(i, j);
-                            // The break leaves only the inner loop, so a later tile that also
-                            // matches can overwrite pos. If nothing matches, pos stays (0,0).
+                            // pos is the tile the player stands on. The break leaves only the
+                            // inner loop; if no tile holds the player, pos stays (0,0).
                             break;
                         }
                     }

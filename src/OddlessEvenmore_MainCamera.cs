@@ -337,8 +337,9 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 					GameObject MyCard = GameObject.Find(string.Empty + name).transform.Find("Card").gameObject;
 					MyCard.transform.RotateAround(MyCard.transform.position, MyCard.transform.right, 1.0f);
 					// The card turns 1 degree about its own right axis each frame. The hand face
-					// is shown only on frames where the angles read exactly y=180 and z=180.
-					if (MyCard.transform.rotation.eulerAngles.y == 180.0f && MyCard.transform.rotation.eulerAngles.z == 180.0f)
+					// is shown while the angles read y=180 and z=180 to the nearest degree (the
+					// card is turned over).
+					if (Mathf.RoundToInt(MyCard.transform.rotation.eulerAngles.y) == 180 && Mathf.RoundToInt(MyCard.transform.rotation.eulerAngles.z) == 180)
 					{
 						MyCard.transform.Find("New Text").gameObject.GetComponent<Renderer>().enabled = false;
 						MyCard.transform.Find("Card Hand").gameObject.SetActive(true);
@@ -518,9 +519,10 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 
 			// enableds
 			player.transform.Find("Card/Card Hand/New Text").gameObject.GetComponent<TextMesh>().text = go.transform.Find("New Text").gameObject.GetComponent<TextMesh>().text;
-			// The dealt card object is hidden. Its text is copied to the player's own "Card Hand"
-			// text, and that text is what gets compared.
+			// The dealt card object is hidden and destroyed. Its text is copied to the player's own
+			// "Card Hand" text, and that text is what gets compared.
 			go.SetActive(false);
+			UnityEngine.Object.Destroy(go);
 		}
 	}
 

@@ -313,9 +313,8 @@ public class OpenSesame_MainCamera : GameTemplate_MainCamera
 
         projectile.GetComponent<Renderer>().enabled = true;
 
-        // Force scales with the frame time at the moment of the tap, so launch strength varies
-        // with frame rate.
-        float delta = Time.deltaTime * 125;
+        // One physics step's worth, so launch strength is the same at any frame rate.
+        float delta = Time.fixedDeltaTime * 125;
 
         if (projectile.GetComponent<Rigidbody>() == null)
         {
@@ -337,6 +336,8 @@ public class OpenSesame_MainCamera : GameTemplate_MainCamera
 
         // The ball lives one second unless a scoring hit destroys it earlier.
         Destroy(projectile, 1.00f);
+        // Its own material goes with it.
+        Destroy(projectile.GetComponent<Renderer>().material, 1.00f);
     }
 
     protected override void SetUpdate()

@@ -358,9 +358,9 @@ public class PeepAndShoot_MainCamera : GameTemplate_MainCamera {
 		aClone.GetComponent<Renderer>().material.SetColor("_Color", aColor);
 		aClone.GetComponent<Renderer>().enabled = true;
 		
-		// The impulse scales with frame time, so the same tap gives a different launch at a
-		// different frame rate. At 60 fps the factor is about 2.
-		float aProjectileStrength = Time.deltaTime * 120;
+		// One physics step's worth, so the same tap gives the same launch at any frame rate. At
+		// a step of 1/60 s the factor is 2.
+		float aProjectileStrength = Time.fixedDeltaTime * 120;
 		aClone.GetComponent<Rigidbody>().isKinematic = false;
 		aClone.GetComponent<Rigidbody>().useGravity = true;
 		// The impulse is the world hit point scaled, so direction and strength depend on where the

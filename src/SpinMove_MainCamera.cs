@@ -167,7 +167,7 @@ public class SpinMove_MainCamera : GameTemplate_MainCamera {
 				SetTouch(aTouch);
 			}
 			
-			yield return new WaitForFixedUpdate();
+			yield return null;
 		}
 	}
 
@@ -206,7 +206,7 @@ public class SpinMove_MainCamera : GameTemplate_MainCamera {
 			SetPlayerSpin();
 		}
 
-		if (aTouch.phase.Equals(TouchPhase.Ended)) {
+		if (aTouch.phase.Equals(TouchPhase.Ended) || aTouch.phase.Equals(TouchPhase.Canceled)) {
 			MyFingerIds.Remove(string.Empty + aTouch.fingerId);
 		}
 	}
@@ -231,7 +231,8 @@ public class SpinMove_MainCamera : GameTemplate_MainCamera {
 
 	/// <summary>
 	/// Needs two fingers: the loop gathers the first finger, then on the second iteration computes
-	/// and breaks. With one finger the angle stays 0 and the torque is zero.
+	/// the turn of the line from the first finger to the second, and breaks. With one finger the
+	/// angle stays 0 and the torque is zero.
 	/// </summary>
 	protected virtual void SetPlayerSpin () {
 		Vector3 aVec = Vector3.zero;
@@ -244,11 +245,14 @@ public class SpinMove_MainCamera : GameTemplate_MainCamera {
 		
 		aEnum = MyFingerIds.GetEnumerator();
 		while (aEnum.MoveNext()) {
-			// The names are swapped: aMoveCurrent holds the first finger's last position and
-			// aMoveLast holds its current one. The second finger is never read.
+			// The names are swapped: aMoveCurrent holds the line between the fingers' last positions
+			// and aMoveLast the line between their current ones.
 			if (aMoveCurrentStack.Count >= 1) {
-				Vector2 aMoveCurrent = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveLastStack[0] as string, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveLastStack[0] as string, 1)));
-				Vector2 aMoveLast = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveCurrentStack[0] as string, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveCurrentStack[0] as string, 1)));
+				aKey = ((KeyValuePair<string, JSONNode>) aEnum.Current).Key;
+				Vector2 aMoveCurrent = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 1)))
+					- new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveLastStack[0] as string, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveLastStack[0] as string, 1)));
+				Vector2 aMoveLast = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 1)))
+					- new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveCurrentStack[0] as string, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveCurrentStack[0] as string, 1)));
 				aAngle = Vector2.Angle(aMoveCurrent,  aMoveLast);
 				// The sign of the 2D cross product gives the direction. Vector2.Angle is unsigned
 				// and takes values in the range 0..180.

@@ -269,13 +269,13 @@ public class TrashDash_MainCamera : GameTemplate_MainCamera
 	}
 	protected override IEnumerator SetTapStart()
 	{
-		// Polls all touches every fixed step while the game is started.
+		// Polls all touches every frame while the game is started.
 		while(MyFlagStarted)
 		{
 			foreach(Touch aTouch in Input.touches)
 			{ SetTouch(aTouch); }
 
-			yield return new WaitForFixedUpdate();
+			yield return null;
 		}
 	}
 
@@ -287,7 +287,8 @@ public class TrashDash_MainCamera : GameTemplate_MainCamera
 		ArrayList aArrayList = new ArrayList();
 		aArrayList.Add(TouchPhase.Moved);
 		aArrayList.Add(TouchPhase.Stationary);
-		if(aArrayList.Contains(aTouch.phase))
+		// SetTapHold acts for every tracked finger at once, so only the first touch calls it.
+		if(aArrayList.Contains(aTouch.phase) && aTouch.fingerId == Input.touches[0].fingerId)
 		{ SetTapHold(aTouch.position); }
 
 		if(aTouch.phase.Equals(TouchPhase.Ended))

@@ -44,6 +44,9 @@ public class BoardBTests {
             }
             Assert.Equal(number % 2 == 0 ? "Even: Greater Card Wins" : "Odd: Lesser Card Wins", TestHost.Text(TestHost.Find("OddlessEvenmore Playing Text"), null));
             Assert.Equal(string.Format("HUMAN: {0}/3\nCOMPUTER: {1}/3\n", human, computer), TestHost.Message("OddlessEvenmore"));
+            // The cards keep turning, a degree a frame: turned over, they show the hand's face.
+            Host.Run(1);
+            Assert.True(TestHost.Find("OddlessEvenmore Player Human").transform.Find("Card/Card Hand").gameObject.activeSelf);
         }
 
         TestHost.Tap(die);

@@ -20,8 +20,8 @@ public class TouchTests {
         Rigidbody body = player.GetComponent<Rigidbody>();
         Vector3 a = new Vector3(700, 270, 0), b = new Vector3(300, 270, 0);
         TestHost.Touch(F(0, TouchPhase.Began, a));
-        Assert.StartsWith("TIMER : ", TestHost.Message("SpinMove"));
         TestHost.Touch(F(0, TouchPhase.Moved, Up(a, 100)));
+        Assert.StartsWith("TIMER : ", TestHost.Message("SpinMove"));
         Assert.Equal(0f, body.angularVelocity.z);
 
         TestHost.Touch(F(0, TouchPhase.Stationary, a), F(1, TouchPhase.Began, b));
@@ -30,12 +30,15 @@ public class TouchTests {
         float turned = player.transform.eulerAngles.z;
         Host.Frame();
         float speed = body.angularVelocity.z;
-        Assert.InRange(speed, 6.9f, 7f);
+        Assert.Equal(7f, speed, 3);
         Host.Run(0.5f);
         Assert.NotEqual(turned, player.transform.eulerAngles.z);
         Assert.True(body.angularVelocity.z < speed);
         TestHost.Touch(F(0, TouchPhase.Moved, Up(a, -100)), F(1, TouchPhase.Stationary, b));
         Assert.True(body.angularVelocity.z < 0);
+        // The second finger turning round the first one turns the player as well.
+        TestHost.Touch(F(0, TouchPhase.Stationary, Up(a, -100)), F(1, TouchPhase.Moved, Up(b, -100)));
+        Assert.True(body.angularVelocity.z > 0);
         Assert.Equal(0f, body.angularVelocity.x + body.angularVelocity.y);
         Assert.Equal(TestHost.Find("SpinMove Platform").transform.position, player.transform.position);
         TestHost.NoErrors();
@@ -73,8 +76,9 @@ public class TouchTests {
         TestHost.Touch(F(0, TouchPhase.Began, off));
         FighterFingersSteer(off, 5, 1, () => false);
         TestHost.NoErrors();
-        TestHost.Touch(F(0, TouchPhase.Began, TestHost.ScreenPoint(first)));
-        TestHost.Touch(F(0, TouchPhase.Ended, TestHost.ScreenPoint(first)));
+        // A touch the system cancels counts as lifted: the next finger down is a tap again.
+        TestHost.Touch(F(1, TouchPhase.Began, TestHost.ScreenPoint(first)));
+        TestHost.Touch(F(1, TouchPhase.Canceled, TestHost.ScreenPoint(first)));
         Vector3 at = TestHost.ScreenPoint(last);
         TestHost.Touch(F(0, TouchPhase.Began, at));
         Assert.Equal("", first.transform.Find("New Text").GetComponent<TextMesh>().text);
@@ -94,21 +98,22 @@ public class TouchTests {
     }
 
     /// <summary>
-    /// Holds the first finger at a cell and a second one, and moves the first to steer the pointer
-    /// towards x (a move up steers right, down left; the digit d spans x = d - 5 .. d - 4), then
-    /// back and on again, until done or the legs (a board's width each) are over; then lifts both.
+    /// Holds the first finger at a cell and a second one to its right, and moves the second, which
+    /// turns the line between them, to steer the pointer towards x (a move up steers right, down
+    /// left; the digit d spans x = d - 5 .. d - 4), then back and on again, until done or the legs
+    /// (a board's width each) are over; then lifts both.
     /// </summary>
     static void FighterFingersSteer(Vector3 at, float x, int legs, System.Func<bool> done) {
         Vector3 other = new Vector3(800, 100, 0);
         TestHost.Touch(F(0, TouchPhase.Stationary, at), F(1, TouchPhase.Began, other));
         float right = TestHost.Find("FighterFingers Pointer").transform.position.x < x ? 1 : -1;
         for (int leg = 0; leg < legs && !done(); leg++, right = -right) {
-            TestHost.Touch(F(0, TouchPhase.Moved, Up(at, 20 * right)), F(1, TouchPhase.Stationary, other));
+            TestHost.Touch(F(0, TouchPhase.Stationary, at), F(1, TouchPhase.Moved, Up(other, 20 * right)));
             for (int frame = 0; frame < 70 && !done(); frame++) {
                 Host.Frame();
             }
         }
-        TestHost.Touch(F(0, TouchPhase.Ended, at), F(1, TouchPhase.Ended, other));
+        TestHost.Touch(F(0, TouchPhase.Ended, at), F(1, TouchPhase.Ended, Up(other, 20 * right)));
     }
 
     /// <summary>
@@ -133,10 +138,10 @@ public class TouchTests {
         Vector3 right = TestHost.ScreenPoint(TestHost.Find("Controller Right"));
         Vector3 up = TestHost.ScreenPoint(TestHost.Find("Controller Up"));
         TestHost.Touch(F(0, TouchPhase.Began, right));
-        Assert.StartsWith("TIMER : ", TestHost.Message("TrashDash"));
         for (int i = 0; i < 5; i++) {
             TestHost.Touch(F(0, TouchPhase.Stationary, right));
         }
+        Assert.StartsWith("TIMER : ", TestHost.Message("TrashDash"));
         float turned = player.transform.eulerAngles.z;
         Assert.True(turned > 0 && turned < 10);
         TestHost.Touch(F(0, TouchPhase.Moved, up));
