@@ -38,8 +38,7 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
     }
 
     protected override string GetModuleName() {
-        string aStr = GAMEITEM_GAMETEMPLATE;
-        return aStr;
+        return GAMEITEM_GAMETEMPLATE;
     }
 
     /// <summary>
@@ -81,7 +80,7 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
 
         //set misc here...
         if (gameObject != null) {
-            Skybox mySkybox = gameObject.GetComponent<Skybox>();
+            Skybox aSkybox = gameObject.GetComponent<Skybox>();
 
 
             Material aResourcesMat;
@@ -100,10 +99,10 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
             aResourcesMat = Resources.Load("Materials/Material Skybox Plain", typeof(Material)) as Material;
             // Throws if the camera has no Skybox component or the material fails to load, since
             // both are used without a null check.
-            mySkybox.material = aResourcesMat;
+            aSkybox.material = aResourcesMat;
             string[] aCubeMapFaces = { "Front", "Back", "Left", "Right", "Up", "Down" };
             foreach (string aSkyboxId in aCubeMapFaces) {
-                mySkybox.material.SetTexture("_" + aSkyboxId + "Tex", aNewTexture);
+                aSkybox.material.SetTexture("_" + aSkyboxId + "Tex", aNewTexture);
             }
         }
 
@@ -137,7 +136,7 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
                 // out active while the template stays hidden.
                 aPrefab = MyGameMenu.transform.Find("Canvas/Button").gameObject;
                 aPrefab.SetActive(true);
-                aPrefabClone = UnityEngine.Object.Instantiate(aPrefab) as GameObject;
+                aPrefabClone = UnityEngine.Object.Instantiate(aPrefab);
                 aPrefab.SetActive(false);
                 aPrefabClone.transform.SetParent(aPrefab.transform.parent);
                 aNewSize = aPrefabClone.GetComponent<RectTransform>().sizeDelta;
@@ -148,10 +147,8 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
 
                 if (aKeyFor.Equals(GAMEMENU_KEYBACK)) {
                     aPrefabClone.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text = "←";
-                    aPrefabClone.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text = "←";
                 }
                 if (aKeyFor.Equals(GAMEMENU_KEYRELOAD)) {
-                    aPrefabClone.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text = "↻";
                     aPrefabClone.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text = "↻";
                 }
 
@@ -180,16 +177,16 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
             }
         }
         if (MyGameMessage != null) {
-            Vector3 aStageStatus = MyGameMessage.transform.position;
-            aStageStatus = gameObject.GetComponent<Camera>().WorldToScreenPoint(aStageStatus);
+            Vector3 aGameMessagePos = MyGameMessage.transform.position;
+            aGameMessagePos = gameObject.GetComponent<Camera>().WorldToScreenPoint(aGameMessagePos);
             // Goes through screen space to move up one screen height, then down one orthographic
             // half-height and half the text height, pinning the message's top edge near the top of
             // the view.
-            aStageStatus = new Vector3(aStageStatus.x, aStageStatus.y + Screen.height, aStageStatus.z);
-            aStageStatus = gameObject.GetComponent<Camera>().ScreenToWorldPoint(aStageStatus);
-            aStageStatus = new Vector3(aStageStatus.x, aStageStatus.y + gameObject.GetComponent<Camera>().orthographicSize * -1, aStageStatus.z);//top left
-            aStageStatus = new Vector3(aStageStatus.x, aStageStatus.y + MyGameMessage.GetComponent<Renderer>().bounds.size.y * -0.5f, aStageStatus.z);//top left
-            MyGameMessage.transform.position = aStageStatus;
+            aGameMessagePos = new Vector3(aGameMessagePos.x, aGameMessagePos.y + Screen.height, aGameMessagePos.z);
+            aGameMessagePos = gameObject.GetComponent<Camera>().ScreenToWorldPoint(aGameMessagePos);
+            aGameMessagePos = new Vector3(aGameMessagePos.x, aGameMessagePos.y + gameObject.GetComponent<Camera>().orthographicSize * -1, aGameMessagePos.z);//top left
+            aGameMessagePos = new Vector3(aGameMessagePos.x, aGameMessagePos.y + MyGameMessage.GetComponent<Renderer>().bounds.size.y * -0.5f, aGameMessagePos.z);//top left
+            MyGameMessage.transform.position = aGameMessagePos;
         }
         SetItemsCustomise();
     }
@@ -224,8 +221,7 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
     /// Default round length in seconds; subclasses override to change it.
     /// </summary>
     protected virtual float GetPlayingTimerTotalSeconds() {
-        float aFloat = 10.0f;
-        return aFloat;
+        return 10.0f;
     }
 
     protected override void SetReset() {
@@ -325,14 +321,7 @@ public class GameTemplate_MainCamera : MiniArcadeTwo_MainCamera {
     /// also treated as game taps.
     /// </summary>
     protected virtual bool IsTapDownIntercept(Vector3 aTapPos) {
-        bool aBool = false;
-
-        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()) {
-            aBool = true;
-            return aBool;
-        }
-
-        return aBool;
+        return UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject();
     }
 
     /// <summary>

@@ -26,8 +26,7 @@ public class HomeMenu_MainCamera : MiniArcadeTwo_MainCamera {
     }
 
     protected override string GetModuleName() {
-        string aStr = GAMEITEM_HOMEMENU;
-        return aStr;
+        return GAMEITEM_HOMEMENU;
     }
 
     protected override void SetStart() {
@@ -55,41 +54,41 @@ public class HomeMenu_MainCamera : MiniArcadeTwo_MainCamera {
             aObjFor.GetComponent<ScrollRect>().movementType = ScrollRect.MovementType.Clamped;
             aObjFor.GetComponent<ScrollRect>().content = MyMenu.transform.Find("Canvas/Panel/Panel Scroll/Canvas").gameObject.GetComponent<RectTransform>();
             aObjFor.GetComponent<ScrollRect>().verticalScrollbar = MyMenu.transform.Find("Canvas/Panel/Scrollbar").gameObject.GetComponent<Scrollbar>();
-            Vector3 aScale;
+            Vector3 aV3;
 
-            aScale = aObjFor.GetComponent<RectTransform>().localScale;
-            aScale = Vector3.one;
+            aV3 = aObjFor.GetComponent<RectTransform>().localScale;
+            aV3 = Vector3.one;
             // Scroll panel is shown at half scale; SetButtons divides the content height by this
             // scale to compensate.
-            aScale = new Vector3(aScale.x * 0.5f, aScale.y * 0.5f, aScale.z);
-            aObjFor.GetComponent<RectTransform>().localScale = aScale;
+            aV3 = new Vector3(aV3.x * 0.5f, aV3.y * 0.5f, aV3.z);
+            aObjFor.GetComponent<RectTransform>().localScale = aV3;
             // The Mask clips list buttons to the scroll panel's bounds.
             aObjFor.AddComponent<Mask>();
 
 
             aObjFor = MyMenu.transform.Find("Canvas/Panel/Panel Scroll/Canvas").gameObject;
-            aScale = aObjFor.GetComponent<RectTransform>().localScale;
-            aScale = Vector3.one;
-            aObjFor.GetComponent<RectTransform>().localScale = aScale;
-            aScale = aObjFor.GetComponent<RectTransform>().position;
-            aScale = Vector3.zero;
-            aObjFor.GetComponent<RectTransform>().position = aScale;
+            aV3 = aObjFor.GetComponent<RectTransform>().localScale;
+            aV3 = Vector3.one;
+            aObjFor.GetComponent<RectTransform>().localScale = aV3;
+            aV3 = aObjFor.GetComponent<RectTransform>().position;
+            aV3 = Vector3.zero;
+            aObjFor.GetComponent<RectTransform>().position = aV3;
             Vector2 aV2;
             aV2 = aObjFor.GetComponent<RectTransform>().pivot;
             aV2 = Vector2.zero;
             aObjFor.GetComponent<RectTransform>().pivot = aV2;
 
-            aScale = aObjFor.GetComponent<RectTransform>().anchoredPosition3D;
-            aScale = new Vector3(aScale.x * 0, aScale.y * 0, aScale.z);
-            aObjFor.GetComponent<RectTransform>().anchoredPosition3D = aScale;
+            aV3 = aObjFor.GetComponent<RectTransform>().anchoredPosition3D;
+            aV3 = new Vector3(aV3.x * 0, aV3.y * 0, aV3.z);
+            aObjFor.GetComponent<RectTransform>().anchoredPosition3D = aV3;
 
             //do scrollbar
             aObjFor = MyMenu.transform.Find("Canvas/Panel/Scrollbar").gameObject;
             // Top to bottom so the scrollbar's start matches the first list entry.
             aObjFor.GetComponent<Scrollbar>().SetDirection(Scrollbar.Direction.TopToBottom, true);
-            aScale = aObjFor.GetComponent<RectTransform>().position;
-            aScale = new Vector3(aScale.x + Screen.width * 0.5f, aScale.y, aScale.z);
-            aObjFor.GetComponent<RectTransform>().position = aScale;
+            aV3 = aObjFor.GetComponent<RectTransform>().position;
+            aV3 = new Vector3(aV3.x + Screen.width * 0.5f, aV3.y, aV3.z);
+            aObjFor.GetComponent<RectTransform>().position = aV3;
 
             SetButtons();
         }
@@ -189,7 +188,7 @@ public class HomeMenu_MainCamera : MiniArcadeTwo_MainCamera {
                 continue;
             }
             MyMenu.transform.Find("Canvas/Panel/Button").gameObject.SetActive(true);
-            GameObject aObjGoFor = (GameObject.Instantiate(MyMenu.transform.Find("Canvas/Panel/Button").gameObject, aPanelMenu.transform.position, aPanelMenu.transform.rotation)) as GameObject;
+            GameObject aObjGoFor = GameObject.Instantiate(MyMenu.transform.Find("Canvas/Panel/Button").gameObject, aPanelMenu.transform.position, aPanelMenu.transform.rotation);
             MyMenu.transform.Find("Canvas/Panel/Button").gameObject.SetActive(false);
             aObjGoFor.transform.SetParent(aPanelMenu.transform);
             // The name carries the game key behind a prefix; SetButtonListener strips the prefix
@@ -228,7 +227,7 @@ public class HomeMenu_MainCamera : MiniArcadeTwo_MainCamera {
         #region quit button...
         aPanelMenu = MyMenu.transform.Find("Canvas/Panel").gameObject;
         MyMenu.transform.Find("Canvas/Panel/Button").gameObject.SetActive(true);
-        GameObject aObjGoBtnQuit = (GameObject.Instantiate(MyMenu.transform.Find("Canvas/Panel/Button").gameObject, aPanelMenu.transform.position, aPanelMenu.transform.rotation)) as GameObject;
+        GameObject aObjGoBtnQuit = GameObject.Instantiate(MyMenu.transform.Find("Canvas/Panel/Button").gameObject, aPanelMenu.transform.position, aPanelMenu.transform.rotation);
         MyMenu.transform.Find("Canvas/Panel/Button").gameObject.SetActive(false);
         aObjGoBtnQuit.transform.SetParent(aPanelMenu.transform);
         aObjGoBtnQuit.transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text = "X";
@@ -261,7 +260,6 @@ public class HomeMenu_MainCamera : MiniArcadeTwo_MainCamera {
     /// Removes every occurrence of the prefix, not only a leading one.
     /// </summary>
     protected virtual string GetGameNameNoPrefix(string aStr) {
-        string aStrFor = aStr.Replace(PREFIX_GAMENAME + "_", string.Empty);
-        return aStrFor;
+        return aStr.Replace(PREFIX_GAMENAME + "_", string.Empty);
     }
 }

@@ -79,12 +79,10 @@ public class MiniArcadeTwo_MainCamera : MonoBehaviour {
 	/// Subclasses can override this to change the prefix used to find their scene objects.
 	/// </summary>
 	protected virtual string GetModuleName(){
-		string vOut = GetAppName() + string.Empty;
-		return vOut;
+		return GetAppName() + string.Empty;
 	}
 	protected string GetAppName(){
-		string vOut = GAMEITEM_MINIARCADETWO;
-		return vOut;
+		return GAMEITEM_MINIARCADETWO;
 	}
 	protected virtual void SetItems(){
 		SetGameObjects ();
@@ -294,7 +292,7 @@ public class MiniArcadeTwo_MainCamera : MonoBehaviour {
 		return vOut;
 	}
 	/// <summary>
-	/// Polls the left mouse button once per physics step for as long as MyFlagStarted stays true.
+	/// Polls the left mouse button once per frame for as long as MyFlagStarted stays true.
 	/// Clearing the flag ends the loop on its next pass. On the frame a press begins,
 	/// GetMouseButton is also true, so SetTapHold runs before SetTapDown on that same pass.
 	/// </summary>
@@ -326,8 +324,8 @@ public class MiniArcadeTwo_MainCamera : MonoBehaviour {
 			if (vRayHitItem.collider.gameObject.Equals (vRayHitItem.collider.gameObject)) {}
 		}
 	}
-	protected virtual void SetTapHold(Vector3 tapPosition){}
-	protected virtual void SetTapUp(Vector3 tapPosition){}
+	protected virtual void SetTapHold(Vector3 aTapPos){}
+	protected virtual void SetTapUp(Vector3 aTapPos){}
 	protected void SetSceneGo(string aGameItem){
 		// Looks the scene name up in the table GetGameList builds. An item not in that list reads
 		// through SimpleJSON as an empty node, so the name passed to LoadLevel is an empty string
@@ -372,6 +370,6 @@ public class MiniArcadeTwo_MainCamera : MonoBehaviour {
 	public static string GetFirstCharToUpper(string input){
 		if(string.IsNullOrEmpty(input))
 			throw new ArgumentException("ARGH!");
-		return input.Substring(0,1).ToString().ToUpper() + input.Substring(1);
+		return input.Substring(0,1).ToUpper() + input.Substring(1);
 	}
 }
