@@ -34,8 +34,7 @@ public class AbacusLadder_MainCamera : GameTemplate_MainCamera {
 	}
 
 	protected override string GetModuleName() {
-		string aModuleName = GAMEITEM_ABACUSLADDER;
-		return aModuleName;
+		return GAMEITEM_ABACUSLADDER;
 	}
 
 	protected override void SetGameObjects() {
@@ -109,10 +108,10 @@ public class AbacusLadder_MainCamera : GameTemplate_MainCamera {
 
 				// This loop covers all four tiles of the 2x2 grid. The row and column here must
 				// match how MyGrid was filled in SetUnits.
-				int aGridAmount = (int)Mathf.Pow (2, 2);
+				int aGridAmount = (int)Mathf.Pow (MAX_SIDEUNITS, 2);
 				for (int i = 0; i < aGridAmount; i++) {
-					int aGridRow = Mathf.FloorToInt (i / 2);
-					int aGridCol = i % 2;
+					int aGridRow = Mathf.FloorToInt (i / MAX_SIDEUNITS);
+					int aGridCol = i % MAX_SIDEUNITS;
 
                     // Every tile's counter shows the full score, while its "New Text" child shows
                     // only that tile's single digit.
@@ -121,9 +120,9 @@ public class AbacusLadder_MainCamera : GameTemplate_MainCamera {
                     // Each tile shows one base-three digit of the score taken modulo 81, with tile
                     // index i = row*2 + col as the digit position. For example, a score of 85
                     // wraps to 4, which gives digits 1, 1, 0, 0 on tiles 0 to 3.
-                    int temp = (int) (MyPlayingScore % Mathf.Pow(3, 4)); // 3^4 counter
+                    int aWrappedScore = (int) (MyPlayingScore % Mathf.Pow(3, 4)); // 3^4 counter
 					MyGrid [aGridRow, aGridCol].transform.Find ("New Text").gameObject.GetComponent<TextMesh> ().text = "" + 
-						(Mathf.FloorToInt (temp / Mathf.Pow (3, aGridRow * 2 + aGridCol)) % 3);
+						(Mathf.FloorToInt (aWrappedScore / Mathf.Pow (3, aGridRow * MAX_SIDEUNITS + aGridCol)) % 3);
 				}
 			}
 		}
@@ -136,11 +135,11 @@ public class AbacusLadder_MainCamera : GameTemplate_MainCamera {
 			GameObject aGoOrigin = MyUnitSensor;
 			for (int x = 0; x < MAX_SIDEUNITS; x++) {
 				for (int y = 0; y < MAX_SIDEUNITS; y++) {
-					GameObject aGo = Instantiate (aGoOrigin, aGoOrigin.transform.position, Quaternion.identity) as GameObject;
+					GameObject aGo = Instantiate (aGoOrigin, aGoOrigin.transform.position, Quaternion.identity);
 					aGo.transform.SetParent (MyPlatform.transform);
 					Vector3 aScale = Vector3.one;
 					// Half scale makes two tiles span the platform's width in local space.
-					aScale = new Vector3 (aScale.x / 2, aScale.y / 2, aScale.z);
+					aScale = new Vector3 (aScale.x / MAX_SIDEUNITS, aScale.y / MAX_SIDEUNITS, aScale.z);
 					aGo.transform.localScale = aScale;
 					Vector3 aPosition = aGo.transform.position;
 					aPosition = new Vector3 (aPosition.x, aPosition.y, MyPlatform.transform.position.z - 1); // -1 = to the camera

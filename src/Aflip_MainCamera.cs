@@ -33,8 +33,7 @@ public class Aflip_MainCamera : GameTemplate_MainCamera {
 	}
 
 	protected override string GetModuleName() {
-		string aModuleName = GAMEITEM_AFLIP;
-		return aModuleName;
+		return GAMEITEM_AFLIP;
 	}
 
 	protected override void SetGameObjects() {
@@ -69,9 +68,9 @@ public class Aflip_MainCamera : GameTemplate_MainCamera {
 			}
 			// The built-in Arial font is set again and applied through sharedMaterial. This also
 			// changes every renderer that shares that material.
-			Font aFont2 = (Font)Resources.GetBuiltinResource (typeof(Font), "Arial.ttf");
-			aGo.GetComponent<TextMesh> ().font = aFont2;
-			aGo.GetComponent<Renderer> ().sharedMaterial.SetTexture ("_MainTex", aFont2.material.mainTexture);
+			Font aArialFont = (Font)Resources.GetBuiltinResource (typeof(Font), "Arial.ttf");
+			aGo.GetComponent<TextMesh> ().font = aArialFont;
+			aGo.GetComponent<Renderer> ().sharedMaterial.SetTexture ("_MainTex", aArialFont.material.mainTexture);
 		}
 
 		// Game Item 'Normal Card Platform'
@@ -119,7 +118,7 @@ public class Aflip_MainCamera : GameTemplate_MainCamera {
 		int aTimer = 0;
 		// Revealing the zero ends the game as soon as the flip starts. The card still finishes its
 		// two-second flip.
-		if (aGo.transform.Find ("New Text").gameObject.GetComponent<TextMesh> ().text.Trim ().Equals ("0")) {
+		if (aGo.transform.Find ("New Text").gameObject.GetComponent<TextMesh> ().text.Trim ().Equals (DIGIT_ORIGIN)) {
 			MyGameState = GAMESTATE_ENDED;
 		}
 
@@ -158,13 +157,7 @@ public class Aflip_MainCamera : GameTemplate_MainCamera {
 	protected bool IsCardFlipping(
 		GameObject aGo
 	){
-		bool isFlip = false;
-
-		if (!aGo.transform.Find (GetModuleName() + " Unit Card Flipping").gameObject.GetComponent<TextMesh> ().text.Trim ().Equals ("")) {
-			isFlip = true;
-		}
-
-		return isFlip;
+		return !aGo.transform.Find (GetModuleName() + " Unit Card Flipping").gameObject.GetComponent<TextMesh> ().text.Trim ().Equals ("");
 	}
 
 	protected virtual void SetUnits() {
@@ -177,7 +170,7 @@ public class Aflip_MainCamera : GameTemplate_MainCamera {
 			GameObject aGoOrigin = MyUnitSensor;
 			for (int x = 0; x < MAX_SIDEUNITS; x++) {
 				for (int y = 0; y < MAX_SIDEUNITS; y++) {
-					GameObject aGo = Instantiate (aGoOrigin, aGoOrigin.transform.position, Quaternion.identity) as GameObject;
+					GameObject aGo = Instantiate (aGoOrigin, aGoOrigin.transform.position, Quaternion.identity);
 					aGo.transform.SetParent (MyPlatform.transform);
 					Vector3 aScale = Vector3.one;
 					// Scaling each card by 1/11 makes 11 cards span the platform in each
@@ -203,7 +196,7 @@ public class Aflip_MainCamera : GameTemplate_MainCamera {
 					// Every other cell keeps its template text, which the hint pass expects to be
 					// "#".
 					if (x == aRandPos.x && y == aRandPos.y) {
-						aGo.transform.Find (GetModuleName () + " Unit Card/New Text").gameObject.GetComponent<TextMesh> ().text = "" + 0;
+						aGo.transform.Find (GetModuleName () + " Unit Card/New Text").gameObject.GetComponent<TextMesh> ().text = "" + DIGIT_ORIGIN;
 					}
 					MyGrid [x, y] = aGo;
 				}
@@ -211,8 +204,8 @@ public class Aflip_MainCamera : GameTemplate_MainCamera {
 
 			// BFS
 			for (int i = 0; i < Mathf.FloorToInt(MAX_SIDEUNITS / 2f); i++) {
-				for (int x = 0; x < Mathf.FloorToInt(MAX_SIDEUNITS); x++) {
-					for (int y = 0; y < Mathf.FloorToInt(MAX_SIDEUNITS); y++) {
+				for (int x = 0; x < MAX_SIDEUNITS; x++) {
+					for (int y = 0; y < MAX_SIDEUNITS; y++) {
 						// This pass spreads distance hints outward from the zero. On pass i, each
 						// "#" cell next to a cell marked i becomes i+1, and it is greyer for a
 						// larger i. With five passes, cells more than five steps from the zero

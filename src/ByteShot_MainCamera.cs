@@ -65,8 +65,7 @@ public class ByteShot_MainCamera : GameTemplate_MainCamera
 	
 	protected override string GetModuleName ()
 	{
-		string aKey=GAMEITEM_BYTESHOT;
-		return aKey;
+		return GAMEITEM_BYTESHOT;
 	}
 	
 	
@@ -244,7 +243,7 @@ public class ByteShot_MainCamera : GameTemplate_MainCamera
 			{
 				for(int j=0;j<MAX_SIDEUNITS;j++)
 				{
-					aUnitSensor=Instantiate(aSensor, aSensor.transform.position, Quaternion.identity) as GameObject;
+					aUnitSensor=Instantiate(aSensor, aSensor.transform.position, Quaternion.identity);
 					aUnitSensor.transform.SetParent(MyPlatform.transform);
 					
 					aVector=Vector3.one;
@@ -425,21 +424,21 @@ public class ByteShot_MainCamera : GameTemplate_MainCamera
 					// stops and waits for its timed Destroy.
 					if(aGameObject.GetComponent<Renderer>().isVisible)
 					{
-						Vector3 aVector4=aGameObject.transform.position;
+						Vector3 aVector=aGameObject.transform.position;
 						float aFloat=Time.deltaTime*1f;
 						if(aGameObject.name.Equals(GetModuleName()+" "+"Target(Clone)"))
 						{
 							aFloat=Time.deltaTime*1f;
 							// MoveTowards caps the step at the delta, so the target falls at about
 							// 1 unit per second and the projectile rises at about 10.
-							aVector4=new Vector3(aVector4.x,aVector4.y-0.1f,aVector4.z);
+							aVector=new Vector3(aVector.x,aVector.y-0.1f,aVector.z);
 						}
 						if(aGameObject.name.Equals(GetModuleName()+" "+"Projectile(Clone)"))
 						{
 							aFloat=Time.deltaTime*10f;
-							aVector4=new Vector3(aVector4.x,aVector4.y+0.1f,aVector4.z);
+							aVector=new Vector3(aVector.x,aVector.y+0.1f,aVector.z);
 						}
-						aGameObject.transform.position=Vector3.MoveTowards(aGameObject.transform.position,aVector4,aFloat);
+						aGameObject.transform.position=Vector3.MoveTowards(aGameObject.transform.position,aVector,aFloat);
 					}
 				}
 				else
@@ -484,7 +483,7 @@ public class ByteShot_MainCamera : GameTemplate_MainCamera
 		{
 			return;
 		}
-		aGameObject=Instantiate(MyTarget, Vector3.zero, Quaternion.identity) as GameObject;
+		aGameObject=Instantiate(MyTarget, Vector3.zero, Quaternion.identity);
 		aGameObject.transform.SetParent(MyLayerScene.transform);
 		aGameObject.transform.localPosition=Vector3.zero;
 		
@@ -575,7 +574,7 @@ public class ByteShot_MainCamera : GameTemplate_MainCamera
 			return;
 		}
 		
-		aGameObject=Instantiate(MyProjectile, Vector3.zero, Quaternion.identity) as GameObject;
+		aGameObject=Instantiate(MyProjectile, Vector3.zero, Quaternion.identity);
 		aGameObject.transform.SetParent(MyLayerScene.transform);
 		aGameObject.transform.localPosition=Vector3.zero;
 		

@@ -42,8 +42,7 @@ public class CCTV_MainCamera : GameTemplate_MainCamera
 
 	protected override string GetModuleName()
 	{
-		string aResult = GAMEITEM_CCTV;
-		return aResult;
+		return GAMEITEM_CCTV;
 	}
 	
 	protected override void SetGameObjects()
@@ -97,7 +96,7 @@ public class CCTV_MainCamera : GameTemplate_MainCamera
 		if(MyGameMessage != null)
 		{
 			// black.
-			MyGameMessage.GetComponent<Renderer>().material.SetColor("_Color",(Color)Color.black);
+			MyGameMessage.GetComponent<Renderer>().material.SetColor("_Color",Color.black);
 		}
 	}
 
@@ -139,33 +138,33 @@ public class CCTV_MainCamera : GameTemplate_MainCamera
 					// Wrap value MAX_DIGIT^(tiles), 3^4 = 81, so the display shows the score
 					// modulo 81.
 					int aBase = (int)Mathf.Pow(MAX_DIGIT, MAX_SIDEUNITS * MAX_SIDEUNITS);
-					int aDigit = (int)(MyPlayingScore % aBase);
+					int aShownScore = (int)(MyPlayingScore % aBase);
 					if(aI == 0 && aJ == 0)
 					{
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + aDigit % MAX_DIGIT;
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/Mathf.Pow(MAX_DIGIT,0)) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + aShownScore % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/Mathf.Pow(MAX_DIGIT,0)) % MAX_DIGIT;
 					}
 					if(aI == 0 && aJ == 1)
 					{
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/(aIdx*Mathf.Pow(MAX_DIGIT,1))) % MAX_DIGIT;
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/MAX_DIGIT) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/(aIdx*Mathf.Pow(MAX_DIGIT,1))) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/MAX_DIGIT) % MAX_DIGIT;
 						
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/Mathf.Pow(MAX_DIGIT,1)) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/Mathf.Pow(MAX_DIGIT,1)) % MAX_DIGIT;
 					}
 					if(aI == 1 && aJ == 0)
 					{
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/(MAX_DIGIT*MAX_DIGIT)) % MAX_DIGIT;
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/Mathf.Pow(MAX_DIGIT,2)) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/(MAX_DIGIT*MAX_DIGIT)) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/Mathf.Pow(MAX_DIGIT,2)) % MAX_DIGIT;
 					}
 					if(aI == 1 && aJ == 1)
 					{
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/(MAX_DIGIT*MAX_DIGIT*MAX_DIGIT)) % MAX_DIGIT;
-						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/Mathf.Pow(MAX_DIGIT,3)) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/(MAX_DIGIT*MAX_DIGIT*MAX_DIGIT)) % MAX_DIGIT;
+						MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/Mathf.Pow(MAX_DIGIT,3)) % MAX_DIGIT;
 					}
 					// This final write decides what is shown: the tile at index i =
 					// aI*MAX_SIDEUNITS + aJ shows digit i in base 3. For example, score 50 gives
 					// tiles 2,1,2,1, since 50 = 2 + 1*3 + 2*9 + 1*27.
-					MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aDigit/Mathf.Pow(MAX_DIGIT,(aI*MAX_SIDEUNITS)+(aJ))) % MAX_DIGIT;
+					MyGrid[aI,aJ].transform.Find(("New Text")).gameObject.GetComponent<TextMesh>().text = "" + Mathf.FloorToInt(aShownScore/Mathf.Pow(MAX_DIGIT,(aI*MAX_SIDEUNITS)+(aJ))) % MAX_DIGIT;
 				}
 			}
 		}
@@ -186,7 +185,7 @@ public class CCTV_MainCamera : GameTemplate_MainCamera
 				for (int aJ = 0; aJ < MAX_SIDEUNITS; aJ++) 
 				{
 					// Build new game object.
-					GameObject aGameObjectClone = Instantiate(aGameObject,aGameObject.transform.position,Quaternion.identity) as GameObject;
+					GameObject aGameObjectClone = Instantiate(aGameObject,aGameObject.transform.position,Quaternion.identity);
 					aGameObjectClone.transform.SetParent(MyPlatform.transform);
 					Vector3 aGameObjectVector3 = Vector3.one;
 					// Each tile is 1/MAX_SIDEUNITS of the parent size, so together the tiles cover

@@ -31,8 +31,7 @@ public class LogiconDiaryer_MainCamera : GameTemplate_MainCamera {
     void Update() { SetUpdate(); }
     
     protected override string GetModuleName() {
-        var aString = GAMEITEM_LOGICONDIARYER;
-        return aString;
+        return GAMEITEM_LOGICONDIARYER;
     }
     
     protected override void SetGameObjects() {
@@ -152,18 +151,18 @@ public class LogiconDiaryer_MainCamera : GameTemplate_MainCamera {
             foreach(Transform aTransform in this.MyPlatform.transform) {
                 Destroy(aTransform.gameObject);
             }
-            this.MyGrid = new GameObject[3, 3];
+            this.MyGrid = new GameObject[MAX_SIDEUNITS, MAX_SIDEUNITS];
             {
                 var aGameObject = this.MyUnitSensor;
-                for(int aIndexA = 0; aIndexA < 3; aIndexA++) {
-                    for(int aIndexB = 0; aIndexB < 3; aIndexB++) {
-                        var aObject = Instantiate(aGameObject, aGameObject.transform.position, Quaternion.identity) as GameObject;
+                for(int aIndexA = 0; aIndexA < MAX_SIDEUNITS; aIndexA++) {
+                    for(int aIndexB = 0; aIndexB < MAX_SIDEUNITS; aIndexB++) {
+                        var aObject = Instantiate(aGameObject, aGameObject.transform.position, Quaternion.identity);
                         aObject.transform.SetParent(this.MyPlatform.transform);
                         
                         var aScale = Vector3.one;
                         // Each card is a third of the unit scale so that three fit along each
                         // side.
-                        aScale = new Vector3(aScale.x / 3.0f, aScale.y / 3.0f, aScale.z);
+                        aScale = new Vector3(aScale.x / MAX_SIDEUNITS, aScale.y / MAX_SIDEUNITS, aScale.z);
                         aObject.transform.localScale = aScale;
                         
                         var aPosition = aObject.transform.position;
@@ -218,14 +217,14 @@ public class LogiconDiaryer_MainCamera : GameTemplate_MainCamera {
     }
     
     protected void SetUnitsFlip() {
-        for(int aIndexA = 0; aIndexA < 3; aIndexA++) {
-            for(int aIndexB = 0; aIndexB < 3; aIndexB++) {
+        for(int aIndexA = 0; aIndexA < MAX_SIDEUNITS; aIndexA++) {
+            for(int aIndexB = 0; aIndexB < MAX_SIDEUNITS; aIndexB++) {
                 var aGameObject = this.MyGrid[aIndexA, aIndexB].transform.Find(GetModuleName() + " Unit Card").gameObject;
-                var aEulumerAngles = aGameObject.transform.eulerAngles;
+                var aEulerAngles = aGameObject.transform.eulerAngles;
                 // This adds a half turn around x and keeps the angle within 0 to 360, so two flips
                 // return a card to where it started.
-                aEulumerAngles = new Vector3((aEulumerAngles.x + 180.0f) % 360.0f, aEulumerAngles.y, aEulumerAngles.z);
-                aGameObject.transform.eulerAngles = aEulumerAngles;
+                aEulerAngles = new Vector3((aEulerAngles.x + 180.0f) % 360.0f, aEulerAngles.y, aEulerAngles.z);
+                aGameObject.transform.eulerAngles = aEulerAngles;
             }
         }
     }

@@ -72,9 +72,7 @@ public class PeepAndShoot_MainCamera : GameTemplate_MainCamera {
 
 	
 	protected override string GetModuleName () {
-		string aNS_RESULT = GAMEITEM_PEEPANDSHOOT;
-
-		return aNS_RESULT;
+		return GAMEITEM_PEEPANDSHOOT;
 	}
 
 
@@ -200,32 +198,32 @@ public class PeepAndShoot_MainCamera : GameTemplate_MainCamera {
 
 			GameObject aGO = MyUnitSensor;
 			GameObject aClone;
-			Vector3 localScale;
+			Vector3 aV3;
 			Color aColor;
 
 			for (int i = 0; i < MAX_SIDEUNITS; i ++) {
 				for (int j = 0; j < MAX_SIDEUNITS; j ++) {
-					aClone  = Instantiate(aGO, aGO.transform.position, Quaternion.identity) as GameObject;
+					aClone  = Instantiate(aGO, aGO.transform.position, Quaternion.identity);
 					aClone.transform.SetParent(MyPlatform.transform);
-					localScale = Vector3.one;
+					aV3 = Vector3.one;
 					// Each cell is 1/MAX_SIDEUNITS of the platform's local size, so the 11 cells
 					// in a row span the platform once.
-					localScale = new Vector3(localScale.x / MAX_SIDEUNITS, localScale.y / MAX_SIDEUNITS, localScale.z);
-					aClone.transform.localScale = localScale;
+					aV3 = new Vector3(aV3.x / MAX_SIDEUNITS, aV3.y / MAX_SIDEUNITS, aV3.z);
+					aClone.transform.localScale = aV3;
 					
-					localScale = aClone.transform.position;
+					aV3 = aClone.transform.position;
 					// One unit nearer the camera than the platform (smaller z) so the cells draw
 					// in front of it.
-					localScale = new Vector3(localScale.x, localScale.y, MyPlatform.transform.position.z - 1);
-					localScale = new Vector3(localScale.x + i * aClone.GetComponent<Renderer>().bounds.size.x, localScale.y + j * aClone.GetComponent<Renderer>().bounds.size.y, localScale.z);
+					aV3 = new Vector3(aV3.x, aV3.y, MyPlatform.transform.position.z - 1);
+					aV3 = new Vector3(aV3.x + i * aClone.GetComponent<Renderer>().bounds.size.x, aV3.y + j * aClone.GetComponent<Renderer>().bounds.size.y, aV3.z);
 					// Moves by half a cell so the cell is centred in its slot rather than having
 					// its corner there.
-					localScale = new Vector3(localScale.x + 0.5f * aClone.GetComponent<Renderer>().bounds.size.x, localScale.y + 0.5f * aClone.GetComponent<Renderer>().bounds.size.y, localScale.z);
+					aV3 = new Vector3(aV3.x + 0.5f * aClone.GetComponent<Renderer>().bounds.size.x, aV3.y + 0.5f * aClone.GetComponent<Renderer>().bounds.size.y, aV3.z);
 					// Moves by half the platform, so cell (0,0) sits at the bottom-left corner
 					// instead of the centre. This assumes the template starts at the platform's
 					// centre.
-					localScale = new Vector3(localScale.x + MyPlatform.GetComponent<Renderer>().bounds.size.x * -0.5f, localScale.y + MyPlatform.GetComponent<Renderer>().bounds.size.y * -0.5f, localScale.z);
-					aClone.transform.position = localScale;
+					aV3 = new Vector3(aV3.x + MyPlatform.GetComponent<Renderer>().bounds.size.x * -0.5f, aV3.y + MyPlatform.GetComponent<Renderer>().bounds.size.y * -0.5f, aV3.z);
+					aClone.transform.position = aV3;
 					
 					MyGrid[i, j] = aClone;
 				}
@@ -234,8 +232,8 @@ public class PeepAndShoot_MainCamera : GameTemplate_MainCamera {
 			// Each pass a gives the value a+1 to every "#" cell with a 4-neighbour showing a, so
 			// numbers spread outward one ring per pass.
 			for (int a = 0; a < Mathf.FloorToInt(MAX_SIDEUNITS / 2.0f); a ++) {
-				for (int i = 0; i < Mathf.FloorToInt(MAX_SIDEUNITS); i ++) {
-					for (int j = 0; j < Mathf.FloorToInt(MAX_SIDEUNITS); j ++) {
+				for (int i = 0; i < MAX_SIDEUNITS; i ++) {
+					for (int j = 0; j < MAX_SIDEUNITS; j ++) {
 
 						// Clamping keeps edge neighbours inside the array: at i = 0, i-1 clamps to
 						// 0 and the cell looks at itself.
@@ -308,7 +306,7 @@ public class PeepAndShoot_MainCamera : GameTemplate_MainCamera {
 		}
 		
 		
-		Vector3 localPos;
+		Vector3 aPos;
 		GameObject aClone;
 		Color aColor;
 
@@ -316,11 +314,11 @@ public class PeepAndShoot_MainCamera : GameTemplate_MainCamera {
 		Vector2 aIJIndex = new Vector2(Random.Range(0, MAX_SIDEUNITS), Random.Range(0, MAX_SIDEUNITS));
 		
 		aObject = MyTarget;
-		aClone = Instantiate (aObject, aObject.transform.position, aObject.transform.rotation) as GameObject;
-		localPos = MyGrid[Mathf.FloorToInt(aIJIndex.x), Mathf.FloorToInt(aIJIndex.y)].transform.position;
+		aClone = Instantiate (aObject, aObject.transform.position, aObject.transform.rotation);
+		aPos = MyGrid[Mathf.FloorToInt(aIJIndex.x), Mathf.FloorToInt(aIJIndex.y)].transform.position;
 		// The target sits one more unit toward the camera, in front of its cell.
-		localPos = new Vector3(localPos.x, localPos.y, localPos.z - 1);
-		aClone.transform.position = localPos;
+		aPos = new Vector3(aPos.x, aPos.y, aPos.z - 1);
+		aClone.transform.position = aPos;
 
 		
 		aColor = new Color(Random.value, Random.value, Random.value);
@@ -346,13 +344,13 @@ public class PeepAndShoot_MainCamera : GameTemplate_MainCamera {
 
 		aObject = MyProjectile;
 
-		Vector3 localPos;
-		GameObject aClone = Instantiate (aObject, aObject.transform.position, aObject.transform.rotation) as GameObject;
+		Vector3 aPos;
+		GameObject aClone = Instantiate (aObject, aObject.transform.position, aObject.transform.rotation);
 
-		localPos = aObject.transform.position;
+		aPos = aObject.transform.position;
 		// The clone starts one projectile height above the template.
-		localPos = new Vector3(localPos.x, localPos.y + aObject.GetComponent<Renderer>().bounds.size.y, localPos.z);
-		aClone.transform.position = localPos;
+		aPos = new Vector3(aPos.x, aPos.y + aObject.GetComponent<Renderer>().bounds.size.y, aPos.z);
+		aClone.transform.position = aPos;
 		
 		Color aColor = new Color(Random.value, Random.value, Random.value);
 		aClone.GetComponent<Renderer>().material.SetColor("_Color", aColor);

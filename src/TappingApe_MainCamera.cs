@@ -40,8 +40,7 @@ public class TappingApe_MainCamera : GameTemplate_MainCamera
 
 	protected override string GetModuleName()
 	{
-		string aRetVal = GAMEITEM_TAPPINGAPE;
-		return aRetVal;
+		return GAMEITEM_TAPPINGAPE;
 	}
 	protected override void SetGameObjects()
 	{
@@ -180,7 +179,7 @@ public class TappingApe_MainCamera : GameTemplate_MainCamera
 			{
 				for(int j=0;j<MAX_SIDEUNITS;j++)
 				{
-					aMe = Instantiate(aSensor, aSensor.transform.position, Quaternion.identity) as GameObject;
+					aMe = Instantiate(aSensor, aSensor.transform.position, Quaternion.identity);
 					aMe.transform.SetParent(MyPlatform.transform);
 
 					Vector3 aVector = Vector3.one;
@@ -211,9 +210,9 @@ public class TappingApe_MainCamera : GameTemplate_MainCamera
 
 			// Each cell swaps its label with a random cell, possibly itself; only the text moves,
 			// so grid positions and MyGrid stay fixed.
-			for(int i=0;i<Mathf.FloorToInt(MAX_SIDEUNITS);i++)
+			for(int i=0;i<MAX_SIDEUNITS;i++)
 			{
-				for(int j=0;j<Mathf.FloorToInt(MAX_SIDEUNITS);j++)
+				for(int j=0;j<MAX_SIDEUNITS;j++)
 				{
 					Vector2 aThat = new Vector2(UnityEngine.Random.Range(0, MAX_SIDEUNITS), UnityEngine.Random.Range(0, MAX_SIDEUNITS));
 
