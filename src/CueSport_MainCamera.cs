@@ -31,8 +31,7 @@ public class CueSport_MainCamera : GameTemplate_MainCamera
 
 	protected override string GetModuleName()
 	{
-		string aResult = GAMEITEM_CUESPORT;
-		return aResult;
+		return GAMEITEM_CUESPORT;
 	}
 	
 	protected override void SetGameObjects()
@@ -196,7 +195,7 @@ public class CueSport_MainCamera : GameTemplate_MainCamera
 		}
 		GameObject aGameObject = MyTarget;
 		GameObject aGameObjectClone;
-		aGameObjectClone = Instantiate(aGameObject,aGameObject.transform.position,aGameObject.transform.rotation) as GameObject;
+		aGameObjectClone = Instantiate(aGameObject,aGameObject.transform.position,aGameObject.transform.rotation);
 		Vector3 aGameObjectVector3 = MyPlatform.transform.position;
 		// The ball rests half its height above the platform centre.
 		aGameObjectVector3 = new Vector3(aGameObjectVector3.x, aGameObjectVector3.y + MyTarget.GetComponent<Renderer>().bounds.size.y * 0.5f, aGameObjectVector3.z);

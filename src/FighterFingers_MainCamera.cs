@@ -213,8 +213,8 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 			// Only the first finger down counts as a tap on the grid; a second finger that begins
 			// while the first is held only adds an entry for steering.
 			if (this.MyFingerIds.Count == 1) {
-				Vector3 v = new Vector3(aTouch.position.x, aTouch.position.y, 0.0f);
-				SetTapDown(v);
+				Vector3 aTapPos = new Vector3(aTouch.position.x, aTouch.position.y, 0.0f);
+				SetTapDown(aTapPos);
 			}
 		}
 
@@ -246,26 +246,25 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 		float aAngle = 0.0f;
 
 		var aFoundKeys = this.MyFingerIds.GetEnumerator();
-		var aPrevious = new  ArrayList();
-		var aCurrent = new  ArrayList();
+		var aFirstCurrent = new  ArrayList();
+		var aFirstLast = new  ArrayList();
 		while (aFoundKeys.MoveNext()) {
 			// The first pass gathers the first finger; the second reads the second finger and
 			// breaks. With one finger down, the loop ends with aAngle still 0, so the pointer holds
 			// still.
-			if (aPrevious.Count >= 1) {
+			if (aFirstCurrent.Count >= 1) {
 				// aFrom is the line from the first finger to the second at their LAST positions
-				// (aCurrent holds the first finger's LAST), and aTo the line at their CURRENT ones
-				// (aPrevious holds its CURRENT); the list names are swapped against the keys they
-				// are filled from.
+				// (aFirstLast holds the first finger's LAST), and aTo the line at their CURRENT
+				// ones (aFirstCurrent holds its CURRENT).
 				var aSecondKey = ((System.Collections.Generic.KeyValuePair<string, JSONNode>)aFoundKeys.Current).Key;
 				var aFrom = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 0)),
 				                       float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 1)))
-				          - new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aCurrent[0] as string, 0)),
-				                       float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aCurrent[0] as string, 1)));
+				          - new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aFirstLast[0] as string, 0)),
+				                       float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aFirstLast[0] as string, 1)));
 				var aTo = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 0)),
 				                     float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(this.MyFingerIds[string.Empty + aSecondKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 1)))
-				        - new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aPrevious[0] as string, 0)),
-				                     float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aPrevious[0] as string, 1)));
+				        - new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aFirstCurrent[0] as string, 0)),
+				                     float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aFirstCurrent[0] as string, 1)));
 				// Unsigned angle between the two lines, in degrees within 0 to 180; the
 				// 2D cross product on the next line gives it a sign, so a turn one way moves the
 				// pointer right and the other way left.
@@ -278,8 +277,8 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 			}
 
 			var aKey = ((System.Collections.Generic.KeyValuePair<string, JSONNode>)aFoundKeys.Current).Key;
-			aCurrent.Add(string.Empty + this.MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value);
-			aPrevious.Add(string.Empty + this.MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value);
+			aFirstLast.Add(string.Empty + this.MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value);
+			aFirstCurrent.Add(string.Empty + this.MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value);
 		}
 
 		// The angle in degrees is used as a horizontal offset in world units each frame. The
@@ -308,7 +307,7 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 			var aItem = this.MyUnitSensor;
 			for (int i = 0; i < MAX_SIDEUNITS; i++) {
 				for (int j = 0; j < MAX_SIDEUNITS; j++) {
-					var aData = GameObject.Instantiate(aItem, aItem.transform.position, Quaternion.identity) as GameObject;
+					var aData = GameObject.Instantiate(aItem, aItem.transform.position, Quaternion.identity);
 					aData.transform.SetParent(this.MyPlatform.transform);
 
 					Vector3 aSize = Vector3.one;
@@ -370,8 +369,8 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 		if (this.MyGameState.Equals(GAMESTATE_ENDED)) {
 			return;
 		}
-		var aItem = new Vector3(aTapPos.x, aTapPos.y, 0);
-		Ray aTapRay = gameObject.GetComponent<Camera>().ScreenPointToRay(aItem);
+		var aScreenPoint = new Vector3(aTapPos.x, aTapPos.y, 0);
+		Ray aTapRay = gameObject.GetComponent<Camera>().ScreenPointToRay(aScreenPoint);
 		RaycastHit[] someHitInfos = Physics.RaycastAll(aTapRay, Mathf.Infinity);
 		foreach (RaycastHit aHit in someHitInfos) {
 			var aData = aHit.collider.gameObject;
@@ -432,7 +431,7 @@ public class FighterFingers_MainCamera : GameTemplate_MainCamera
 		if (this.MyUnitSensor != null) {
 			var aItem = this.MyUnitSensor;
 			for (int i = 0; i < MAX_DIGITS; i++) {
-				var aData = GameObject.Instantiate(aItem, aItem.transform.position, Quaternion.identity) as GameObject;
+				var aData = GameObject.Instantiate(aItem, aItem.transform.position, Quaternion.identity);
 				aData.name = KEYWORD_UNITCARDINDICATOR;
 				aData.transform.SetParent(this.MySteelyard.transform);
 

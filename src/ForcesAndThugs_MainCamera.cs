@@ -41,11 +41,7 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 
 	protected override string GetModuleName ()
 	{
-		string aStr = string.Empty;
-
-		aStr = GAMEITEM_FORCESANDTHUGS;
-
-		return aStr;
+		return GAMEITEM_FORCESANDTHUGS;
 	}
 
 	protected override void SetGameObjects ()
@@ -83,10 +79,10 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 			// Both markers are copies of the hidden template player. The template's renderer is
 			// turned off before copying, so the copies start hidden too; the markers' visibility
 			// is driven from SetUpdate.
-			MyPlayerHuman = Instantiate (aGo) as GameObject;
+			MyPlayerHuman = Instantiate (aGo);
 			MyPlayerHuman.transform.Find ("Marker").gameObject.GetComponent<TextMesh> ().text = MARKER_PLAYERHUMAN;
 
-			MyPlayerComputer = Instantiate (aGo) as GameObject;
+			MyPlayerComputer = Instantiate (aGo);
 			MyPlayerComputer.transform.Find ("Marker").gameObject.GetComponent<TextMesh> ().text = MARKER_PLAYERCOMPUTER;
 		}
 
@@ -104,9 +100,9 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 				aGo.GetComponent<Renderer>().materials[0].SetTexture ("_MainTex", aTextFont.material.mainTexture);
 			}
 
-			Font anotherTextFont = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
-			aGo.GetComponent<TextMesh>().font = anotherTextFont;
-			aGo.GetComponent<Renderer>().sharedMaterial.SetTexture ("_MainTex", anotherTextFont.material.mainTexture);
+			Font aFont = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
+			aGo.GetComponent<TextMesh>().font = aFont;
+			aGo.GetComponent<Renderer>().sharedMaterial.SetTexture ("_MainTex", aFont.material.mainTexture);
 		}
 
 		if (MyPlatform != null)
@@ -141,7 +137,7 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 				aGo = MyGameMenu.transform.Find ("Canvas/Button").gameObject;
 				aGo.SetActive (true);
 
-				GameObject aGoButton = Instantiate (aGo) as GameObject;
+				GameObject aGoButton = Instantiate (aGo);
 				// The template button is briefly enabled so the clone starts active, then disabled
 				// again so that only the clones show.
 				aGo.SetActive (false);
@@ -272,7 +268,7 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 			for (int i = 0; i < MAX_SIDEUNITS; i++) {
 				for (int j = 0; j < MAX_SIDEUNITS; j++) {
 
-					aGo = Instantiate (aGoSample, aGoSample.transform.position, Quaternion.identity) as GameObject;
+					aGo = Instantiate (aGoSample, aGoSample.transform.position, Quaternion.identity);
 					aGo.transform.SetParent (MyPlatform.transform);
 
 					aV3 = Vector3.one;
@@ -414,16 +410,16 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 
 			MyPlayingTimer = Mathf.Clamp (MyPlayingTimer + 1, 0, 1000);
 
-			GameObject aGoCard;
+			GameObject aGoUnit;
 
 			if(MyPlayerComputer != null){
 				foreach (Transform aT in MyPlatform.transform) {
 
-					aGoCard = aT.gameObject;
+					aGoUnit = aT.gameObject;
 
 					// Once per second, every computer-owned territory grows by a random amount.
-					if (aGoCard.transform.Find (GetModuleName() + " Unit Card/Owner").gameObject.GetComponent<TextMesh> ().text.Equals ("♥")) {
-						SetTerritoryBuilding (aGoCard);
+					if (aGoUnit.transform.Find (GetModuleName() + " Unit Card/Owner").gameObject.GetComponent<TextMesh> ().text.Equals (MARKER_PLAYERCOMPUTER)) {
+						SetTerritoryBuilding (aGoUnit);
 					}
 				}
 			}
@@ -494,10 +490,10 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 
 				// The colour chosen here is overridden below when this territory is the selected
 				// one, so selection always shows as gray whatever the owner.
-				if (aGo.transform.Find (GetModuleName () + " Unit Card/Owner").gameObject.GetComponent<TextMesh> ().text.Equals ("♥")) {
+				if (aGo.transform.Find (GetModuleName () + " Unit Card/Owner").gameObject.GetComponent<TextMesh> ().text.Equals (MARKER_PLAYERCOMPUTER)) {
 					aGo.GetComponent<Renderer> ().material.SetColor ("_Color", Color.red);
 					aIsGameEnding = false;
-				} else if (aGo.transform.Find (GetModuleName () + " Unit Card/Owner").gameObject.GetComponent<TextMesh> ().text.Equals ("♠")) {
+				} else if (aGo.transform.Find (GetModuleName () + " Unit Card/Owner").gameObject.GetComponent<TextMesh> ().text.Equals (MARKER_PLAYERHUMAN)) {
 					aGo.GetComponent<Renderer> ().material.SetColor ("_Color", Color.black);
 				} else {
 					aGo.GetComponent<Renderer> ().material.SetColor ("_Color", Color.green);
@@ -528,8 +524,7 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 
 	public virtual void SetActionGo(){
 
-		bool isActionValid = IsTerritoryActionValid();
-		if (!(isActionValid)) {
+		if (!IsTerritoryActionValid()) {
 			return;
 		}
 
@@ -549,8 +544,7 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 		
 	public virtual void SetActionFarm(){
 
-		bool isActionValid = IsTerritoryActionValid();
-		if (!(isActionValid)) {
+		if (!IsTerritoryActionValid()) {
 			return;
 		}
 
@@ -575,17 +569,16 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 			// People are reset to farms times 10 rather than increased, so farming a territory
 			// with 45 people (4 farms) sets it to 50 people with 5 farms. At 10 farms the count
 			// stays capped at 100.
-			MySelectedUnit.transform.Find (GetModuleName () + " Unit Card/People").gameObject.GetComponent<TextMesh> ().text = string.Empty + aI * Mathf.FloorToInt(MAX_PEOPLEPERUNIT / MAX_FARMSPERUNIT);
+			MySelectedUnit.transform.Find (GetModuleName () + " Unit Card/People").gameObject.GetComponent<TextMesh> ().text = string.Empty + aI * (MAX_PEOPLEPERUNIT / MAX_FARMSPERUNIT);
 		}
 
 	}
 		
 	public virtual void SetActionTurfWar(){
 
-		int aX = 0;
+		int aComputerUnits = 0;
 
-		bool isActionValid = IsTerritoryActionValid ();
-		if (!(isActionValid)) {
+		if (!IsTerritoryActionValid ()) {
 			return;
 		}
 
@@ -611,9 +604,9 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 
 				if (aT.Find (GetModuleName () + " Unit Card/Owner").gameObject.GetComponent<TextMesh> ().text.Equals (MARKER_PLAYERCOMPUTER)) {
 
-					aX += 1;
+					aComputerUnits += 1;
 
-					if (aX > 1) {
+					if (aComputerUnits > 1) {
 						return;
 					}
 				}
@@ -629,24 +622,18 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 
 	protected virtual bool IsTerritoryActionValid(){
 
-		bool aRes = true;
-
 		if(!MyGameState.Equals(GAMESTATE_PLAYING)){
-			aRes = false;
-			return aRes;
+			return false;
 		}
 
 		if(MySelectedUnit == null){
-			aRes = false;
-			return aRes;
+			return false;
 		}
 
-		return aRes;
+		return true;
 	}
 
 	protected virtual bool IsInProximity(GameObject aReference, GameObject aPoint, int aRange){
-
-		bool aRes = true;
 
 		string aStr;
 		int aX;
@@ -672,11 +659,10 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 			(aY == Mathf.Clamp(aY, aTargetY - aRange, aTargetY + aRange))
 		)){
 
-			aRes = false;
-			return aRes;
+			return false;
 		}
 
-		return aRes;
+		return true;
 	}
 
 	protected virtual void SetTerritoryClear(GameObject aGo){
@@ -695,7 +681,7 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 		if (int.TryParse (aStr, out aI)) {
 			// Random.Range with int arguments excludes the upper bound, so each fight removes 0 to
 			// 9 people. The clamp keeps the result between 0 and the starting count.
-			aI = Mathf.Clamp (aI - UnityEngine.Random.Range(0, Mathf.FloorToInt(MAX_FARMSPERUNIT)), 0, aI);
+			aI = Mathf.Clamp (aI - UnityEngine.Random.Range(0, MAX_FARMSPERUNIT), 0, aI);
 			aGo.transform.Find (GetModuleName () + " Unit Card/People").gameObject.GetComponent<TextMesh> ().text = string.Empty + aI;
 		}
 	}
@@ -712,7 +698,7 @@ public class ForcesAndThugs_MainCamera : GameTemplate_MainCamera {
 			// This adds 0 to 9 people per call. The lower clamp bound is the current count, so a
 			// territory that already holds more than 100 people is left unchanged instead of being
 			// cut down.
-			aI = Mathf.Clamp (aI + UnityEngine.Random.Range(0, Mathf.FloorToInt(MAX_FARMSPERUNIT)), aI, MAX_PEOPLEPERUNIT);
+			aI = Mathf.Clamp (aI + UnityEngine.Random.Range(0, MAX_FARMSPERUNIT), aI, MAX_PEOPLEPERUNIT);
 			aGo.transform.Find (GetModuleName () + " Unit Card/People").gameObject.GetComponent<TextMesh> ().text = string.Empty + aI;
 		}
 
