@@ -41,8 +41,7 @@ public class FourSeasons_MainCamera : GameTemplate_MainCamera
 
 	protected override string GetModuleName()
 	{
-		string aKey = GAMEITEM_FOURSEASONS;
-		return aKey;
+		return GAMEITEM_FOURSEASONS;
 	}
 
 	protected override void SetGameObjects()
@@ -141,7 +140,7 @@ public class FourSeasons_MainCamera : GameTemplate_MainCamera
 			aHandler = MyBird;
 			foreach(Transform c in aHandler.transform)
 			{
-				GameObject aChild = c.gameObject as GameObject;
+				GameObject aChild = c.gameObject;
 				aChild.GetComponent<Renderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 			}
 		}
@@ -175,7 +174,7 @@ public class FourSeasons_MainCamera : GameTemplate_MainCamera
 				// The seed spawns at the camera's height above the tapped platform point and falls
 				// under gravity.
 				aPointTapped = new Vector3(aPointTapped.x, gameObject.transform.position.y, aPointTapped.z);
-				aHandler = Instantiate(MyProjectile, aPointTapped, Quaternion.identity) as GameObject;
+				aHandler = Instantiate(MyProjectile, aPointTapped, Quaternion.identity);
 
 				if(aHandler.GetComponent<Rigidbody>() == null)
 				{
@@ -354,13 +353,13 @@ public class FourSeasons_MainCamera : GameTemplate_MainCamera
 
 					if(aObject == null)
 					{
-						aObject = Instantiate(aHandler, MyBird.transform.position, MyBird.transform.rotation) as GameObject;
+						aObject = Instantiate(aHandler, MyBird.transform.position, MyBird.transform.rotation);
 					}
 					else
 					{
 						foreach(Transform c in MyPlatform.transform)
 						{
-							GameObject child = c.gameObject as GameObject;
+							GameObject child = c.gameObject;
 							
 							if(child.name.Equals("Sphere"))
 							{
@@ -432,24 +431,24 @@ public class FourSeasons_MainCamera : GameTemplate_MainCamera
 		string aString;
 		GameObject aHandler = MyDisc;
 		aString = string.Empty;
-		float aAngleMidFirst = aHandler.transform.eulerAngles.y;
+		float aDiscAngle = aHandler.transform.eulerAngles.y;
 
 		// Each season covers a 90 degree band of the disc's y euler angle, which Unity reports in
 		// [0, 360). For example, 200 degrees gives autumn. Any angle outside those bands leaves
 		// the result empty.
-		if(aAngleMidFirst >= 0 && aAngleMidFirst < 90)
+		if(aDiscAngle >= 0 && aDiscAngle < 90)
 		{
 			aString = SEASON_SPRING;
 		}
-		if(aAngleMidFirst >= 90 && aAngleMidFirst < 180)
+		if(aDiscAngle >= 90 && aDiscAngle < 180)
 		{
 			aString = SEASON_SUMMER;
 		}
-		if(aAngleMidFirst >= 180 && aAngleMidFirst < 270)
+		if(aDiscAngle >= 180 && aDiscAngle < 270)
 		{
 			aString = SEASON_AUTUMN;
 		}
-		if(aAngleMidFirst >= 270 && aAngleMidFirst < 360)
+		if(aDiscAngle >= 270 && aDiscAngle < 360)
 		{
 			aString = SEASON_WINTER;
 		}

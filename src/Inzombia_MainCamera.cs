@@ -15,8 +15,7 @@ public class Inzombia_MainCamera : GameTemplate_MainCamera {
     void Update() { SetUpdate(); }
     
     protected override string GetModuleName() {
-        var aString = GAMEITEM_INZOMBIA;
-        return aString;
+        return GAMEITEM_INZOMBIA;
     }
     
     protected override void SetGameObjects() {
@@ -100,7 +99,7 @@ public class Inzombia_MainCamera : GameTemplate_MainCamera {
                 // The spawn point is offset by at most a quarter of the platform size each way,
                 // because half the range is then halved again.
                 aPosition = new Vector3(aPosition.x + 0.5f * Random.Range(this.MyPlatform.GetComponent<Renderer>().bounds.size.x * -0.5f, this.MyPlatform.GetComponent<Renderer>().bounds.size.x * 0.5f), aPosition.y + 0.5f * Random.Range(this.MyPlatform.GetComponent<Renderer>().bounds.size.y * -0.5f, this.MyPlatform.GetComponent<Renderer>().bounds.size.y * 0.5f), aPosition.z);
-                aGameObject = Instantiate(this.MyTarget, aPosition, Quaternion.identity) as GameObject;
+                aGameObject = Instantiate(this.MyTarget, aPosition, Quaternion.identity);
                 var aColor = new Color(Random.value, Random.value, Random.value);
                 // Green is the platform colour, so an exact green target would blend into it.
                 if(aColor.Equals(Color.green)) {

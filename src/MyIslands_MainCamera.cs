@@ -68,8 +68,7 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
 
     protected override string                           GetModuleName               ()
     {
-        string functionReturnValue = GAMEITEM_MYISLANDS;    
-        return functionReturnValue;
+        return GAMEITEM_MYISLANDS;
     }
 
     /// <summary>
@@ -126,8 +125,8 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
             // this gives 17.8 by 10, so the side is 10.
             scale                                       = new Vector3(scale.x, GetComponent<Camera>().orthographicSize * 2, scale.z);
             scale                                       = new Vector3(scale.y * Screen.width / Screen.height, scale.y, scale.z);
-            float num                                   = Mathf.Min(scale.x, scale.y);
-            scale                                       = new Vector3(num, num, scale.z);
+            float minScale                              = Mathf.Min(scale.x, scale.y);
+            scale                                       = new Vector3(minScale, minScale, scale.z);
 
             go.transform.localScale                     = scale;
             go.GetComponent<Renderer>().material.SetColor("_Color", Color.green);
@@ -201,7 +200,7 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
             {
                 for (int v = 0; v < MAX_SIDEUNITS; v++)
                 {
-                    GameObject li                       = Instantiate(go, go.transform.position, Quaternion.identity) as GameObject;
+                    GameObject li                       = Instantiate(go, go.transform.position, Quaternion.identity);
                     li.transform.SetParent(MyPlatform.transform);
                    
                     Vector3 pos                         = Vector3.one;                   
@@ -229,9 +228,9 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
             // that touch a tile showing i, so each ring moves out by one step.
             for (int i = 0; i < Mathf.FloorToInt(MAX_SIDEUNITS - 5.5f); i++)
             {
-                for (int h = 0; h < Mathf.FloorToInt(MAX_SIDEUNITS); h++)
+                for (int h = 0; h < MAX_SIDEUNITS; h++)
                 {
-                    for (int v = 0; v < Mathf.FloorToInt(MAX_SIDEUNITS); v++)
+                    for (int v = 0; v < MAX_SIDEUNITS; v++)
                     {
                         // Neighbour indices are clamped, so an edge tile checks itself in place of
                         // the missing neighbour.
@@ -307,8 +306,8 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
         GameObject li;
         Color color;
         string dateTime                                 = string.Empty + DateTime.Now;
-        string[] delimiterChars                         = { " " };
-        string[] wordArray                              = dateTime.Split(delimiterChars, StringSplitOptions.None);
+        string[] delimiters                             = { " " };
+        string[] wordArray                              = dateTime.Split(delimiters, StringSplitOptions.None);
         if (wordArray.Length < 1)
         {
             return;
@@ -325,7 +324,7 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
             }
             while (MyGrid[(int)picked.x, (int)picked.y].transform.Find(go.name + "(Clone)") != null);
 
-            li                                          = Instantiate(go, go.transform.position, go.transform.rotation) as GameObject;
+            li                                          = Instantiate(go, go.transform.position, go.transform.rotation);
             li.transform.SetParent(MyGrid[(int)picked.x, (int)picked.y].transform);
 
             unitPos                                     = MyGrid[Mathf.FloorToInt(picked.x), Mathf.FloorToInt(picked.y)].transform.position;
@@ -365,20 +364,20 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
     /// </summary>
     public virtual bool                                 GetTerritoryTaken           (GameObject aGo)
     {
-        bool functionReturnValue                        = false;
+        bool taken                                      = false;
         
         if (aGo.transform.parent.Find(GetModuleName() + " Unit Card") == null)
         {
-            return functionReturnValue;
+            return taken;
         }
 
         GameObject cardGo                               = aGo.transform.parent.Find(GetModuleName() + " Unit Card").gameObject;
         if (!cardGo.transform.Find(GetModuleName() + " Unit Card Taken").gameObject.GetComponent<TextMesh>().text.Trim().Equals(string.Empty))
         {
-            functionReturnValue                         = true;
+            taken                                       = true;
         }
 
-        return functionReturnValue;
+        return taken;
     }
 
     /// <summary>
@@ -387,7 +386,7 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
     /// </summary>
     protected override string                           GetGameStatus               ()
     {      
-        string functionReturnValue                      = String.Empty;
+        string status                                   = String.Empty;
 
         Vector2 pos                                     = new Vector2();
 
@@ -412,10 +411,10 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
             }
         }       
 
-        functionReturnValue                             = string.Empty;
-        functionReturnValue                             = functionReturnValue + string.Empty + string.Format("{0} : {1}\r\n", GetLangList()[string.Empty + MyLang][LANGKEY_POSITION].Value.ToUpper(), MyIslands_Player.MyGridPos);
-        functionReturnValue                             = functionReturnValue + string.Format("{0} : {1}\r\n", GetLangList()[string.Empty + MyLang][LANGKEY_AREATAKEN].Value.ToUpper(), GetTerritoryTaken(MyGrid[Mathf.FloorToInt(pos.x), Mathf.FloorToInt(pos.y)].transform.Find(GetModuleName() + " Unit Card").gameObject)) + string.Empty;          
-        return functionReturnValue;
+        status                                          = string.Empty;
+        status                                          = status + string.Empty + string.Format("{0} : {1}\r\n", GetLangList()[string.Empty + MyLang][LANGKEY_POSITION].Value.ToUpper(), MyIslands_Player.MyGridPos);
+        status                                          = status + string.Format("{0} : {1}\r\n", GetLangList()[string.Empty + MyLang][LANGKEY_AREATAKEN].Value.ToUpper(), GetTerritoryTaken(MyGrid[Mathf.FloorToInt(pos.x), Mathf.FloorToInt(pos.y)].transform.Find(GetModuleName() + " Unit Card").gameObject)) + string.Empty;          
+        return status;
     }
 
     protected override IEnumerator                      SetPlayingTimerStart        ()
@@ -429,10 +428,10 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
     /// </summary>
     public virtual Vector2                              GetUnitSensorCoord           (GameObject aGo)
     {
-        Vector2 functionReturnValue                     = new Vector2();
+        Vector2 coord                                   = new Vector2();
         if (MyGrid == null)
         {
-            return functionReturnValue;
+            return coord;
         }
 
         for (int h = 0; h < MAX_SIDEUNITS; h++)
@@ -441,13 +440,13 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
             {
                 if (MyGrid[h, v].Equals(aGo) == true)
                 {
-                    functionReturnValue                 = new Vector2(h, v);
+                    coord                               = new Vector2(h, v);
                     break;
                 }
             }
         }
                 
-        return functionReturnValue;
+        return coord;
     }
 
     /// <summary>
@@ -456,9 +455,9 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
     /// </summary>
     public virtual bool                                 IsWon                       ()
     {
-        bool functionReturnValue                        = false;
+        bool won                                        = false;
 
-        int MaxFlag                                     = 0;
+        int takenCount                                  = 0;
 
         for (int i = 0; i < MAX_SIDEUNITS; i++)
         {
@@ -468,18 +467,18 @@ public class MyIslands_MainCamera : GameTemplate_MainCamera
                 {
                     if (GetTerritoryTaken(MyGrid[i, j].transform.Find(GetModuleName() + " Target(Clone)").gameObject) == true)
                     {
-                        MaxFlag                         += 1;
+                        takenCount                      += 1;
                     }
                 }
             }
         }
 
-        if (MaxFlag >= MAX_SIDEUNITS)
+        if (takenCount >= MAX_SIDEUNITS)
         {
-            functionReturnValue                         = true;
+            won                                         = true;
         }
 
-        return functionReturnValue;
+        return won;
     }
 
     public virtual void                                 SetFinish                   ()

@@ -72,11 +72,11 @@ public class MyIslands_Player : MyIslands_MainCamera
     protected override void                             SetUpdate                   ()
     {
         SetGameObjects                                  ();
-        Vector3 parentPos                               = gameObject.transform.position;
+        Vector3 playerPos                               = gameObject.transform.position;
         // Keeps the player on the tile plane, one unit in front of the platform, whatever moved
         // it.
-        parentPos                                       = new Vector3(parentPos.x, parentPos.y, MyPlatform.transform.position.z - 1);
-        gameObject.transform.position                   = parentPos;
+        playerPos                                       = new Vector3(playerPos.x, playerPos.y, MyPlatform.transform.position.z - 1);
+        gameObject.transform.position                   = playerPos;
     }
 
     /// <summary>

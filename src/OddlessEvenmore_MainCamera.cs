@@ -44,7 +44,7 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 	}
 
 	// -------------------------------------------------------------------
-	protected override string GetModuleName() { string rVal = GAMEITEM_ODDLESSEVENMORE; return rVal; }
+	protected override string GetModuleName() { return GAMEITEM_ODDLESSEVENMORE; }
 	protected override void SetGameObjects() // override to set GameObjects
 	{
 		// base
@@ -210,8 +210,7 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 		string rVal = string.Empty;
 
 		// JSON Key: LANGKEY_SCORE
-		string markup = rVal;
-		rVal = markup + string.Empty +
+		rVal = rVal + string.Empty +
 
 			// scores
 			string.Format(@"Human: {0}/{1}" + "\r\n", this.MyScoreHuman, OddlessEvenmore_MainCamera.MAX_WIN) +
@@ -259,15 +258,15 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 		if (this.MyDie != null && this.MyGameState.Equals(GAMESTATE_PLAYING))
 		{
 			// new touch position
-			Vector3 touchedPosition;
+			Vector3 restingPosition;
 
 			// key
 			if (!this.MyFlagPulling)
 			{
 				// The die's resting point is the platform's x and y at the die's own z.
-				touchedPosition = this.MyPlatform.transform.position;
-				touchedPosition = new Vector3(touchedPosition.x, touchedPosition.y, this.MyDie.transform.position.z);
-				if (!this.MyDie.transform.position.Equals(touchedPosition))
+				restingPosition = this.MyPlatform.transform.position;
+				restingPosition = new Vector3(restingPosition.x, restingPosition.y, this.MyDie.transform.position.z);
+				if (!this.MyDie.transform.position.Equals(restingPosition))
 				{
 					// Keeping this false while the die travels resets both cards face-down.
 					this.MyFlagRotating = false;
@@ -277,7 +276,7 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 
 					// move towards
 					float step = Time.deltaTime * 10.0f;
-					this.MyDie.transform.position = Vector3.MoveTowards(this.MyDie.transform.position, touchedPosition, step);
+					this.MyDie.transform.position = Vector3.MoveTowards(this.MyDie.transform.position, restingPosition, step);
 
 					// show number
 					this.MyDie.transform.Find("New Text").gameObject.GetComponent<TextMesh>().text = string.Empty + rng;
@@ -304,11 +303,11 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 							if (this.MyCardSequence != null)
 							{
 								// score auto +1
-								GameObject MyPlayerWin = this.GetWinningCardPlayer(rng);
+								GameObject winner = this.GetWinningCardPlayer(rng);
 								// Only one of these matches, because the returned player is the
 								// human or the computer object.
-								if (MyPlayerWin.Equals(this.MyPlayerHuman)) { this.MyScoreHuman++; }
-								if (MyPlayerWin.Equals(this.MyPlayerComputer)) { this.MyScoreComputer++; }
+								if (winner.Equals(this.MyPlayerHuman)) { this.MyScoreHuman++; }
+								if (winner.Equals(this.MyPlayerComputer)) { this.MyScoreComputer++; }
 							}						
 						}
 					}
@@ -322,32 +321,32 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 			// card rotate
 			if (!this.MyFlagRotating)
 			{
-				foreach (string name in new string[] { this.GetModuleName() + " Player Human", this.GetModuleName() + " Player Computer" })
+				foreach (string playerName in new string[] { this.GetModuleName() + " Player Human", this.GetModuleName() + " Player Computer" })
 				{
 					// Each player's child named "Card" is looked up by name on every frame.
-					GameObject MyCard = GameObject.Find(string.Empty + name).transform.Find("Card").gameObject;
-					MyCard.transform.rotation = Quaternion.identity;
-					MyCard.transform.Find("Card Hand").gameObject.SetActive(false);
+					GameObject card = GameObject.Find(string.Empty + playerName).transform.Find("Card").gameObject;
+					card.transform.rotation = Quaternion.identity;
+					card.transform.Find("Card Hand").gameObject.SetActive(false);
 				}
 			}
 			else
 			{
-				foreach (string name in new string[] { this.GetModuleName() + " Player Human", this.GetModuleName() + " Player Computer" })
+				foreach (string playerName in new string[] { this.GetModuleName() + " Player Human", this.GetModuleName() + " Player Computer" })
 				{
-					GameObject MyCard = GameObject.Find(string.Empty + name).transform.Find("Card").gameObject;
-					MyCard.transform.RotateAround(MyCard.transform.position, MyCard.transform.right, 1.0f);
+					GameObject card = GameObject.Find(string.Empty + playerName).transform.Find("Card").gameObject;
+					card.transform.RotateAround(card.transform.position, card.transform.right, 1.0f);
 					// The card turns 1 degree about its own right axis each frame. The hand face
 					// is shown while the angles read y=180 and z=180 to the nearest degree (the
 					// card is turned over).
-					if (Mathf.RoundToInt(MyCard.transform.rotation.eulerAngles.y) == 180 && Mathf.RoundToInt(MyCard.transform.rotation.eulerAngles.z) == 180)
+					if (Mathf.RoundToInt(card.transform.rotation.eulerAngles.y) == 180 && Mathf.RoundToInt(card.transform.rotation.eulerAngles.z) == 180)
 					{
-						MyCard.transform.Find("New Text").gameObject.GetComponent<Renderer>().enabled = false;
-						MyCard.transform.Find("Card Hand").gameObject.SetActive(true);
+						card.transform.Find("New Text").gameObject.GetComponent<Renderer>().enabled = false;
+						card.transform.Find("Card Hand").gameObject.SetActive(true);
 					}
 					else
 					{
-						MyCard.transform.Find("New Text").gameObject.GetComponent<Renderer>().enabled = true;
-						MyCard.transform.Find("Card Hand").gameObject.SetActive(false);
+						card.transform.Find("New Text").gameObject.GetComponent<Renderer>().enabled = true;
+						card.transform.Find("Card Hand").gameObject.SetActive(false);
 					}
 				}
 			}
@@ -476,19 +475,19 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 		}
 
 		// Color
-		Color MyColor = Color.white;
+		Color color = Color.white;
 
 		// MyCards
 		GameObject go;
 		for (int i = 0; i < this.MyCardSequence.Length; i++)
 		{
-			go = (GameObject)UnityEngine.Object.Instantiate(this.MyCard);
+			go = UnityEngine.Object.Instantiate(this.MyCard);
 			go.transform.parent = this.MyCardDeck.transform;
 			go.transform.localPosition = Vector3.zero;
 
 			// set text
 			go.transform.Find("New Text").gameObject.GetComponent<TextMesh>().text = this.MyCardSequence[i];
-			go.transform.Find("New Text").gameObject.GetComponent<TextMesh>().color = MyColor;
+			go.transform.Find("New Text").gameObject.GetComponent<TextMesh>().color = color;
 		}
 	}
 
@@ -527,7 +526,7 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 	}
 
 	// --------------------------------------------------------------------------------------
-	protected virtual GameObject GetWinningCardPlayer(int aNum)
+	protected virtual GameObject GetWinningCardPlayer(int aRoll)
 	{
 		GameObject rVal = null;
 
@@ -564,7 +563,7 @@ public class OddlessEvenmore_MainCamera : GameTemplate_MainCamera
 		rVal = this.MyPlayerHuman;
 		// On an even roll the greater card wins. For example, human 7 against computer 40 on a
 		// roll of 4 goes to the computer.
-		if (aNum % 2 == 0)
+		if (aRoll % 2 == 0)
 		{
 			// even
 			if (cardHuman < cardComputer) { rVal = this.MyPlayerComputer; }

@@ -32,9 +32,7 @@ public class OpenSesame_MainCamera : GameTemplate_MainCamera
 
     protected override string GetModuleName()
     {
-        string rVal = GAMEITEM_OPENSESAME;
-
-        return rVal;
+        return GAMEITEM_OPENSESAME;
     }
 
     protected override void SetGameObjects()
@@ -185,7 +183,7 @@ public class OpenSesame_MainCamera : GameTemplate_MainCamera
             {
                 for (int j = 0; j < MAX_SIDEUNITS; j++)
                 {
-                    GameObject go = Instantiate(gm, gm.transform.position, Quaternion.identity) as GameObject;
+                    GameObject go = Instantiate(gm, gm.transform.position, Quaternion.identity);
 
                     go.transform.SetParent(MyPlatform.transform);
 
@@ -298,7 +296,7 @@ public class OpenSesame_MainCamera : GameTemplate_MainCamera
 
         GameObject go = MyProjectile;
 
-        GameObject projectile = Instantiate(go, go.transform.position, go.transform.rotation) as GameObject;
+        GameObject projectile = Instantiate(go, go.transform.position, go.transform.rotation);
 
         Vector3 v3Pos = go.transform.position;
         // Spawned two projectile depths in front of the template along z.
@@ -368,7 +366,7 @@ public class OpenSesame_MainCamera : GameTemplate_MainCamera
 
         GameObject go = MyTarget;
 
-        GameObject target = Instantiate(go, go.transform.position, go.transform.rotation) as GameObject;
+        GameObject target = Instantiate(go, go.transform.position, go.transform.rotation);
 
         // Random.Range with int arguments excludes the maximum, giving indices 0 to 2.
         int unitX = UnityEngine.Random.Range(0, MAX_SIDEUNITS);

@@ -66,9 +66,7 @@ public class SpinMove_MainCamera : GameTemplate_MainCamera {
 
 	
 	protected override string GetModuleName () {
-		string aNS_RESULT = GAMEITEM_SPINMOVE;
-
-		return aNS_RESULT;
+		return GAMEITEM_SPINMOVE;
 	}
 
 
@@ -214,17 +212,15 @@ public class SpinMove_MainCamera : GameTemplate_MainCamera {
 
 
 	protected override string GetGameStatus () {
-		string aNS_RESULT = string.Empty;
-
-		string aKey = aNS_RESULT;
+		string aStatus = string.Empty;
 
 		// Uses the English-filled language list, so other languages show blank labels.
-		aNS_RESULT = aKey + string.Empty + string.Format("{0} : {1}\r\n", GetLangList()[string.Empty + MyLang][LANGKEY_TIMER].Value.ToUpper(), Mathf.FloorToInt(MyPlayingTimer))
+		aStatus = aStatus + string.Empty + string.Format("{0} : {1}\r\n", GetLangList()[string.Empty + MyLang][LANGKEY_TIMER].Value.ToUpper(), Mathf.FloorToInt(MyPlayingTimer))
 				+ string.Format("{0} : {1}\r\n", GetLangList()[string.Empty + MyLang][LANGKEY_SCORE].Value.ToUpper(), Mathf.FloorToInt(MyPlayingScore))
 				+ string.Format("{0}\r\n", string.Empty + MyString)
 				+ string.Empty;
 
-		return aNS_RESULT;
+		return aStatus;
 	}
 
 
@@ -245,18 +241,18 @@ public class SpinMove_MainCamera : GameTemplate_MainCamera {
 		
 		aEnum = MyFingerIds.GetEnumerator();
 		while (aEnum.MoveNext()) {
-			// The names are swapped: aMoveCurrent holds the line between the fingers' last positions
-			// and aMoveLast the line between their current ones.
+			// aLineLast holds the line between the fingers' last positions and aLineCurrent the
+			// line between their current ones.
 			if (aMoveCurrentStack.Count >= 1) {
 				aKey = ((KeyValuePair<string, JSONNode>) aEnum.Current).Key;
-				Vector2 aMoveCurrent = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 1)))
+				Vector2 aLineLast = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSLAST].Value, 1)))
 					- new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveLastStack[0] as string, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveLastStack[0] as string, 1)));
-				Vector2 aMoveLast = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 1)))
+				Vector2 aLineCurrent = new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(MyFingerIds[string.Empty + aKey][PROPERTYKEY_TOUCHMOVEPOSCURRENT].Value, 1)))
 					- new Vector2(float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveCurrentStack[0] as string, 0)), float.Parse(MiniArcadeTwo_MainCamera.GetUnserialisedVectorCoord(aMoveCurrentStack[0] as string, 1)));
-				aAngle = Vector2.Angle(aMoveCurrent,  aMoveLast);
+				aAngle = Vector2.Angle(aLineLast,  aLineCurrent);
 				// The sign of the 2D cross product gives the direction. Vector2.Angle is unsigned
 				// and takes values in the range 0..180.
-				aAngle *= Mathf.Sign(aMoveCurrent.x * aMoveLast.y - aMoveCurrent.y * aMoveLast.x);
+				aAngle *= Mathf.Sign(aLineLast.x * aLineCurrent.y - aLineLast.y * aLineCurrent.x);
 				break;
 			}
 			aKey = ((KeyValuePair<string, JSONNode>) aEnum.Current).Key;

@@ -40,8 +40,7 @@ public class TrashDash_MainCamera : GameTemplate_MainCamera
 
 	protected override string GetModuleName()
 	{
-		string aRetVal = GAMEITEM_TRASHDASH;
-		return aRetVal;
+		return GAMEITEM_TRASHDASH;
 	}
 	protected override void SetGameObjects()
 	{
